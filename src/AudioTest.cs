@@ -33,7 +33,7 @@ public class AudioTest : MonoBehaviour {
 
 		if(id==null){
 			if(GUI.Button(new Rect(10,10,150,75),"Play random sound")){
- 			    Audio.Play(s);
+ 			    id = Audio.Play(s);
 			}
 		}
 		else if(GUI.Button(new Rect(10,10,150,75), "Stop "+id)){

@@ -88,7 +88,7 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>A body that gravity and the forces added to it move, one fixed step at a time.</summary>
+	/// <summary>A body that its velocity moves, one fixed step at a time; unless kinematic, gravity and forces change that velocity.</summary>
 	public class Rigidbody2D : Component
 	{
 		public static Vector2 gravity = new Vector2(0, -9.81f);
@@ -104,11 +104,8 @@ namespace UnityEngine
 
 		internal void Simulate(float dt)
 		{
-			if (!isKinematic)
-			{
-				velocity += (gravity + force / mass) * dt;
-				transform.position += (Vector3)(velocity * dt);
-			}
+			if (!isKinematic) velocity += (gravity + force / mass) * dt;
+			transform.position += (Vector3)(velocity * dt);
 			force = Vector2.zero;
 		}
 	}
