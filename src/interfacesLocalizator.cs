@@ -78,7 +78,7 @@ public class interfacesLocalizator : MonoBehaviour
     /// </summary>
     public void Refresh()
     {
-        database = LocalizationManagerLANTEBEX.instance.currentlyLanguageDatabase;
+        database = LocalizationManagerMTC.instance.currentlyLanguageDatabase;
     }
 
     /// <summary>

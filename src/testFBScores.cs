@@ -51,6 +51,7 @@ public class testFBScores : MonoBehaviour
                 }
             }
         };
+        FBManager.OnUserImageLoaded += OnImageLoaded;
         FBManager.Init();
 
     }
