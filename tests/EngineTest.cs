@@ -6,13 +6,18 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>Each test starts from an empty host, fresh PlayerPrefs and a seeded Random.</summary>
-public abstract class EngineTest
+public abstract class EngineTest : IDisposable
 {
 	protected EngineTest()
 	{
 		PlayerPrefs.path = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json");
 		Host.Reset();
 		UnityEngine.Random.InitState(1);
+	}
+
+	public void Dispose()
+	{
+		File.Delete(PlayerPrefs.path);
 	}
 
 	protected static T Make<T>(string name, Transform parent = null) where T : Component

@@ -218,7 +218,6 @@ namespace UnityEngine
 			{
 				if (condition()) return true;
 				Step();
-				if (!(t < seconds)) break;
 			}
 			return condition();
 		}
