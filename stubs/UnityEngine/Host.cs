@@ -149,12 +149,6 @@ namespace UnityEngine
 			Input.pendingMouseDown = true;
 		}
 
-		public static void MouseUp(Vector2 position)
-		{
-			Input.mousePosition = position;
-			Input.pendingMouseUp = true;
-		}
-
 		/// <summary>A finger on the screen for the next frame.</summary>
 		public static void Touch(Vector2 position, TouchPhase phase)
 		{

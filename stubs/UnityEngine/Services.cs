@@ -46,9 +46,9 @@ namespace UnityEngine
 	{
 		internal static readonly HashSet<KeyCode> pendingDown = new HashSet<KeyCode>(), pendingUp = new HashSet<KeyCode>();
 		internal static readonly List<Touch> pendingTouches = new List<Touch>();
-		internal static bool pendingMouseDown, pendingMouseUp;
+		internal static bool pendingMouseDown;
 		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
-		static bool mouseDown, mouseUp;
+		static bool mouseDown;
 
 		public static Vector3 mousePosition { get; internal set; }
 		public static Touch[] touches { get; private set; } = new Touch[0];
@@ -64,7 +64,7 @@ namespace UnityEngine
 			pendingUp.Clear();
 			pendingTouches.Clear();
 			held.Clear();
-			pendingMouseDown = pendingMouseUp = false;
+			pendingMouseDown = false;
 			BeginFrame();
 		}
 
@@ -80,8 +80,7 @@ namespace UnityEngine
 			pendingDown.Clear();
 			pendingUp.Clear();
 			mouseDown = pendingMouseDown;
-			mouseUp = pendingMouseUp;
-			pendingMouseDown = pendingMouseUp = false;
+			pendingMouseDown = false;
 			touches = pendingTouches.ToArray();
 			pendingTouches.Clear();
 		}
@@ -90,7 +89,6 @@ namespace UnityEngine
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && mouseDown; }
-		public static bool GetMouseButtonUp(int button) { return button == 0 && mouseUp; }
 		public static Touch GetTouch(int index) { return touches[index]; }
 	}
 
