@@ -22,6 +22,7 @@ public class CarSelectModel : MonoBehaviour
         InitView();
         GameManager.instance.OnStateChange(GameManager.gameState.CarSelect);
         CheckAutoBuy();
+        StartCoroutine(waitAndAnimateCups(TotalCups == ProgressBase<ProgressManager>.instance.levels.animatedCups));
     }
 
     /// <summary>

@@ -40,6 +40,9 @@ public class ChallengesItem : MonoBehaviour {
 	void OnEnable(){
 		Check ();
 	}
+	void Start(){
+		INIT ();
+	}
 	public void  INIT(){
 		// CT must be set before INIT. It picks which settings entry the card reads. For Day,
 		// numberMission must be a valid index into dailyChal.

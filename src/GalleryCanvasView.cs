@@ -93,6 +93,7 @@ public class GalleryCanvasView : MonoBehaviour, ILevelsView
             cells[cell.Pack, cell.Level] = cell;
         }
         this.controller = cont;
+        StartCoroutine(AnimateActiveCells());
     }
 
     public void SetActiveLevel(int pack, int level)

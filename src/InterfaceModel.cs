@@ -917,6 +917,7 @@ public class InterfaceModel : MonoBehaviour
 	{
 		int total = T_firstPlaceCoins + T_missionCoins + T_collCoins + T_enemiesCoins;
 		string message = string.Format("I have reached {0} coins in Mad Truck Challange! Get the app now and try to beat my score!\nhttps://itunes.apple.com/app/idYOUR_APP_ID", total);
+		FBManager.Post(message);
     }
 	
 	public void PostTw()

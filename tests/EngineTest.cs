@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -12,7 +13,10 @@ public abstract class EngineTest : IDisposable
 	{
 		PlayerPrefs.path = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json");
 		Host.Reset();
+		Audio.Stop();
+		Audio.Resume();
 		UnityEngine.Random.InitState(1);
+		typeof(ProgressBase<ProgressManager>).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 	}
 
 	public void Dispose()

@@ -36,6 +36,11 @@ public static class GameCenterWrapper
 
 public static class AnalyticsManager
 {
+	public static void LogEvent(string category, string action)
+	{
+		LogEvent(category, action, string.Empty, -1);
+	}
+
 	public static void LogEvent(string category, string action, string label)
 	{
 		LogEvent(category, action, label, -1);
@@ -43,7 +48,7 @@ public static class AnalyticsManager
 
 	public static void LogEvent(string category, string action, string label, int value)
 	{
-		Debug.Log("Analytics: " + category + " " + action + " " + label + (value == -1 ? string.Empty : " " + value));
+		Debug.Log("Analytics: " + category + " " + action + (label == string.Empty ? string.Empty : " " + label) + (value == -1 ? string.Empty : " " + value));
 	}
 }
 

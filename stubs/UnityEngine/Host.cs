@@ -218,6 +218,8 @@ namespace UnityEngine
 
 		public static void Step(float seconds = 1f / 60f)
 		{
+			// A load that the host's input asked for between frames ends the frame that input belongs to.
+			LoadPending();
 			Time.Advance(seconds);
 			Input.BeginFrame();
 			CallStarts();
@@ -252,6 +254,11 @@ namespace UnityEngine
 				doomed.Remove(d);
 				DestroyNow(d.obj);
 			}
+			LoadPending();
+		}
+
+		static void LoadPending()
+		{
 			if (pendingLoad.HasValue)
 			{
 				var load = pendingLoad.Value;
@@ -303,16 +310,17 @@ namespace UnityEngine
 				if (mb.live && !mb.destroyed && (mb.started || message.StartsWith("OnApp"))) Call(mb, message, args);
 		}
 
+		internal static bool IsVisible(Renderer r)
+		{
+			return visible.TryGetValue(r, out bool seen) && seen;
+		}
+
 		static void CheckVisibility()
 		{
 			Camera[] cameras = FindAll(typeof(Camera)).Cast<Camera>().Where(c => c.enabled).ToArray();
 			foreach (Renderer r in FindAll(typeof(Renderer)).Cast<Renderer>())
 			{
-				bool now = r.enabled && cameras.Any(c => c.ViewBounds().Intersects(r.bounds));
-				if (visible.TryGetValue(r, out bool before) && before && !now)
-					foreach (MonoBehaviour mb in r.gameObject.GetComponents<MonoBehaviour>())
-						if (mb.live) Call(mb, "OnBecameInvisible");
-				visible[r] = now;
+				visible[r] = r.enabled && cameras.Any(c => c.ViewBounds().Intersects(r.bounds));
 			}
 		}
 

@@ -67,6 +67,12 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		public bool enabled = true;
+
+		/// <summary>Whether a camera saw it in the last frame.</summary>
+		public bool isVisible
+		{
+			get { return Host.IsVisible(this); }
+		}
 		public string sortingLayerName = "Default";
 		public Bounds localBounds = new Bounds(Vector3.zero, Vector3.one);
 		Material _material;
@@ -165,7 +171,7 @@ namespace UnityEngine
 	public class Animator : Behaviour
 	{
 		public readonly List<int> triggers = new List<int>();
-		public string state { get; private set; }
+		public int state { get; private set; }
 
 		public static int StringToHash(string name)
 		{
@@ -179,7 +185,7 @@ namespace UnityEngine
 
 		public void SetTrigger(int id) { triggers.Add(id); }
 		public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
-		public void CrossFade(string stateName, float transitionDuration) { state = stateName; }
+		public void CrossFade(int stateHash, float transitionDuration) { state = stateHash; }
 	}
 
 	public class AudioClip : Object

@@ -336,12 +336,12 @@ namespace UnityEngine
 
 	public struct LayerMask
 	{
-		/// <summary>The project's layer names by number; the host sets the project's own layers.</summary>
-		public static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
+		/// <summary>The 32 layer names by number; the host sets the project's own layers from 8 on.</summary>
+		public static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "" };
 
 		public static int NameToLayer(string layerName)
 		{
-			return Array.IndexOf(names, layerName);
+			return string.IsNullOrEmpty(layerName) ? -1 : Array.IndexOf(names, layerName);
 		}
 	}
 
