@@ -31,6 +31,27 @@ public static class Scenes
 			}
 	}
 
+	/// <summary>Registers the plug-ins' demo scenes.</summary>
+	public static void RegisterDemos()
+	{
+		Host.RegisterScene("testFBScores", TestFBScores);
+	}
+
+	/// <summary>The Facebook scores test screen: a button a call, and the raw image for the profile picture.</summary>
+	static void TestFBScores()
+	{
+		testFBScores screen = Add<testFBScores>("testFBScores");
+		screen.rawImage = Add<RawImage>("Picture", screen.transform);
+		Btn("Init", screen.transform, screen.Init);
+		Btn("Log In", screen.transform, screen.LogIn);
+		Btn("Load User Scores", screen.transform, screen.LoadUserScores);
+		Btn("Load App Scores", screen.transform, screen.LoadAppScores);
+		Btn("Submit Score", screen.transform, screen.SubmitScore);
+		Btn("Delete Score", screen.transform, screen.DeleteScore);
+		Btn("Load Image", screen.transform, screen.LoadImage);
+		Btn("Post", screen.transform, screen.Post);
+	}
+
 	// ---- helpers ----
 
 	public static T Add<T>(string name, Transform parent = null) where T : Component

@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -45,5 +48,39 @@ public abstract class EngineTest : IDisposable
 		for (int x = 0; x < size; x++)
 			for (int y = 0; y < size; y++) t.SetPixel(x, y, color);
 		return t;
+	}
+}
+
+/// <summary>Answers on 127.0.0.1 with the bytes for a path, or 404 and nothing.</summary>
+sealed class LocalServer : IDisposable
+{
+	readonly HttpListener listener = new HttpListener();
+	public readonly string Address;
+
+	public LocalServer(Func<string, byte[]> answer)
+	{
+		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		Address = "127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		listener.Prefixes.Add("http://" + Address + "/");
+		listener.Start();
+		Task.Run(async () =>
+		{
+			while (listener.IsListening)
+			{
+				HttpListenerContext ctx;
+				try { ctx = await listener.GetContextAsync(); } catch { return; }
+				byte[] body = answer(ctx.Request.Url.AbsolutePath);
+				ctx.Response.StatusCode = body == null ? 404 : 200;
+				if (body != null) ctx.Response.OutputStream.Write(body, 0, body.Length);
+				ctx.Response.Close();
+			}
+		});
+	}
+
+	public void Dispose()
+	{
+		listener.Close();
 	}
 }

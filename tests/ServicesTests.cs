@@ -1,8 +1,5 @@
 using System;
-using System.Net;
-using System.Net.Sockets;
 using System.Text;
-using System.Threading.Tasks;
 using FENROVEX;
 using UnityEngine;
 using Xunit;
@@ -26,45 +23,10 @@ public class ServicesTests : EngineTest
 		Assert.Equal("1_3", PlayerPrefs.GetString("LEVEL_LOSE"));
 	}
 
-	/// <summary>Answers on 127.0.0.1 with the text for a path, or 404 and nothing.</summary>
-	sealed class TextServer : IDisposable
-	{
-		readonly HttpListener listener = new HttpListener();
-		public readonly string Address;
-
-		public TextServer(Func<string, string> answer)
-		{
-			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			Address = "127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
-			listener.Prefixes.Add("http://" + Address + "/");
-			listener.Start();
-			Task.Run(async () =>
-			{
-				while (listener.IsListening)
-				{
-					HttpListenerContext ctx;
-					try { ctx = await listener.GetContextAsync(); } catch { return; }
-					string text = answer(ctx.Request.Url.AbsolutePath);
-					byte[] body = Encoding.UTF8.GetBytes(text ?? string.Empty);
-					ctx.Response.StatusCode = text == null ? 404 : 200;
-					ctx.Response.OutputStream.Write(body, 0, body.Length);
-					ctx.Response.Close();
-				}
-			});
-		}
-
-		public void Dispose()
-		{
-			listener.Close();
-		}
-	}
-
 	[Fact]
 	public void DownloadManager_HandsTheTextToTheCallback_AndAnEmptyAnswerOnlyLogs()
 	{
-		using (TextServer server = new TextServer(path => path.EndsWith("settings.json") ? "{\"fuel\":5}" : null))
+		using (LocalServer server = new LocalServer(path => path.EndsWith("settings.json") ? Encoding.UTF8.GetBytes("{\"fuel\":5}") : null))
 		{
 			WWW.hosts["config-tool.example"] = server.Address;
 			new GameObject("example").AddComponent<DownloadManagerExample>();

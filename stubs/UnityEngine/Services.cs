@@ -225,7 +225,7 @@ namespace UnityEngine
 	public class WWW
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
-		/// <summary>Host names that this machine resolves to another address, as a hosts file would.</summary>
+		/// <summary>Host names that this machine resolves to a local stand-in server's address, as a hosts file would.</summary>
 		public static readonly Dictionary<string, string> hosts = new Dictionary<string, string>();
 		readonly Task task;
 		byte[] data = new byte[0];
@@ -249,6 +249,8 @@ namespace UnityEngine
 				UriBuilder target = new UriBuilder(url);
 				if (hosts.TryGetValue(target.Host, out string address))
 				{
+					// The local stand-in server behind a mapped name speaks plain HTTP.
+					target.Scheme = "http";
 					target.Host = address.Split(':')[0];
 					if (address.Contains(":")) target.Port = int.Parse(address.Split(':')[1]);
 				}
