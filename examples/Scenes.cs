@@ -31,10 +31,73 @@ public static class Scenes
 			}
 	}
 
-	/// <summary>Registers the plug-ins' demo scenes.</summary>
+	/// <summary>Registers the plug-ins' demo scenes, with a blank prefab for every pooled kind.</summary>
 	public static void RegisterDemos()
 	{
+		foreach (string kind in Enum.GetNames(typeof(Pool.Explosion)))
+			Host.RegisterResource("Pool/" + kind, Host.Prefab(() => Add<ParticleSystem>(kind).gameObject));
+		foreach (string kind in Enum.GetNames(typeof(Pool.Scraps)))
+			Host.RegisterResource("Pool/" + kind, Host.Prefab(() => Add<Rigidbody2D>(kind).gameObject));
+		Host.RegisterScene("test", () =>
+		{
+			Terrain();
+			Add<Rigidbody2D>("Ball").gameObject.AddComponent<test>();
+		});
+		Host.RegisterScene("Destruction", () => Terrain().AddComponent<Destruction>().par = Host.Prefab(() => Add<ParticleSystem>("Dust").gameObject).GetComponent<ParticleSystem>());
+		Host.RegisterScene("Clickspawn", () =>
+		{
+			Camera();
+			Add<Clickspawn>("Spawner").Brick = Host.Prefab(() => Add<Rigidbody2D>("Brick").gameObject);
+			Obj("Ground");
+		});
+		Host.RegisterScene("test_pool", () =>
+		{
+			Camera();
+			Add<test_pool>("Pool").dynamicPoint = Obj("Point").transform;
+		});
+		Host.RegisterScene("AudioTest", () => Add<AudioTest>("AudioTest"));
+		Host.RegisterScene("DownloadManagerExample", () => Add<DownloadManagerExample>("Example"));
+		Host.RegisterScene("ObjectsActivatorExample", () =>
+		{
+			Camera().gameObject.AddComponent<ObjectsActivatorExample>();
+			for (int i = 0; i < 5; i++) Add<Renderer>("Object " + i).transform.position = new Vector3(i * 25, 0, 0);
+		});
 		Host.RegisterScene("testFBScores", TestFBScores);
+		Host.RegisterScene("testImages", () =>
+		{
+			testImages images = Add<testImages>("Images");
+			images.image = Add<RawImage>("Image", images.transform);
+			images.textures = new[] { new Texture2D(8, 8), new Texture2D(8, 8) };
+		});
+		Host.RegisterScene("TestLocalization", () =>
+		{
+			TestLocalization test = Add<TestLocalization>("TestLocalization");
+			test.t = Label("Language", test.transform);
+			Btn("Next", test.transform, test.OnNext);
+		});
+		Host.RegisterScene("mockLogicShop", () => Add<mockLogicShop>("mockLogicShop"));
+		Host.RegisterScene("ComicsController", () =>
+		{
+			ComicsController comics = Add<ComicsController>("Comics");
+			for (int i = 1; i <= 5; i++) comics.animationList.Add(Add<Animation>("Panel " + i, comics.transform));
+		});
+	}
+
+	static Camera Camera()
+	{
+		Camera cam = Add<Camera>("Main Camera");
+		cam.tag = "MainCamera";
+		cam.transform.position = new Vector3(0, 0, -10);
+		return cam;
+	}
+
+	/// <summary>The terrain of the terrain demos, under the main camera; returns the camera's object.</summary>
+	static GameObject Terrain()
+	{
+		EasyHill2DManager terrain = Add<EasyHill2DManager>("Terrain");
+		terrain.startX = -20f;
+		terrain.heights = new float[40];
+		return Camera().gameObject;
 	}
 
 	/// <summary>The Facebook scores test screen: a button a call, and the raw image for the profile picture.</summary>
