@@ -136,6 +136,16 @@ public class RaceTests : EngineTest
 		Host.Run(0.2f);
 		Assert.Equal("1_3", Application.loadedLevelName);
 		Assert.Equal(GameManager.gameState.ToDoList, GameManager.instance.currentState);
+
+		while (GameEnergyLogic.instance.isEnoughForRace) GameEnergyLogic.instance.GetFuelForRace();
+		Host.Click(Child("ToDoWindow", "Start"));
+		RaceManager.instance.CarLost(RaceManager.instance.car);
+		Host.Click(GameObject.Find("Close Revive"));
+		Host.Run(3f);
+		Host.Click(Child("ResultWindow", "Restart"));
+		Host.Run(0.1f);
+		Assert.Equal("0/5", GameObject.Find("FuelPanel").transform.Find("Fuel").GetComponent<Text>().text);
+		Assert.Equal("1_3", Application.loadedLevelName);
 	}
 
 	[Fact]
@@ -202,6 +212,8 @@ public class RaceTests : EngineTest
 		Image target = GameObject.Find("Target").GetComponent<Image>();
 		Host.Step();
 		Assert.True(target.enabled);
+		float ahead = RaceManager.instance.carTransforms.Where(t => t.position.x > car.transform.position.x).Min(t => t.position.x);
+		Assert.Equal(ahead, target.transform.position.x, 0);
 		GameObject rocket = controls.transform.Find("Rocket").gameObject;
 		Host.PointerDown(rocket, Vector2.zero);
 		Host.PointerDown(rocket, Vector2.zero);
