@@ -19,12 +19,18 @@ public abstract class EngineTest : IDisposable
 		Audio.Stop();
 		Audio.Resume();
 		UnityEngine.Random.InitState(1);
-		typeof(ProgressBase<ProgressManager>).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+		ForgetProgress();
 	}
 
 	public void Dispose()
 	{
 		File.Delete(PlayerPrefs.path);
+	}
+
+	/// <summary>Drops the progress in memory, so the next read loads what PlayerPrefs holds.</summary>
+	protected static void ForgetProgress()
+	{
+		typeof(ProgressBase<ProgressManager>).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 	}
 
 	protected static T Make<T>(string name, Transform parent = null) where T : Component

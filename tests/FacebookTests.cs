@@ -139,7 +139,7 @@ public class FacebookTests : EngineTest
 		}
 		Assert.False(ProgressManager.instance.game.loseBoss);
 		Assert.True(ProgressManager.instance.review.atLeastOnePurchase);
-		typeof(ProgressBase<ProgressManager>).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+		ForgetProgress();
 		Assert.True(ProgressManager.instance.game.boughtCars[3]);
 	}
 }

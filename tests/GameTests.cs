@@ -67,7 +67,7 @@ public class GameTests : EngineTest
 
 		FieldInfo restore = typeof(InAppManager).GetField("OnRestoreSkuOrderDate", BindingFlags.Static | BindingFlags.NonPublic);
 		((Action<string, string, string>)restore.GetValue(null))("com.example.car", "order", "date");
-		typeof(ProgressBase<ProgressManager>).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+		ForgetProgress();
 		Assert.Contains("com.example.car", ProgressManager.instance.purchases);
 		FB.Logout();
 	}

@@ -193,7 +193,7 @@ public class MenuTests : EngineTest
 		Assert.Equal(50, ProgressManager.instance.game.currency);
 		Assert.False(day.transform.Find("Exit").GetComponent<Button>().interactable);
 		ProgressManager.instance.game.currency = 0;
-		typeof(ProgressBase<ProgressManager>).GetField("_instance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
+		ForgetProgress();
 		Assert.True(ProgressManager.instance.settings.dailyChal[0].Completed);
 
 		Host.Click(week.transform.Find("Go").gameObject);

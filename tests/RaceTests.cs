@@ -28,12 +28,6 @@ public class RaceTests : EngineTest
 		Host.Click(Child("ToDoWindow", "Start"));
 	}
 
-	/// <summary>Drops the progress in memory, so the next read loads what was saved.</summary>
-	static void Reload()
-	{
-		typeof(ProgressBase<ProgressManager>).GetField("_instance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
-	}
-
 	[Fact]
 	public void Race_BriefingCountdownRace_AndAFirstPlacePaysAndOpensTheNextLevel()
 	{
@@ -64,7 +58,7 @@ public class RaceTests : EngineTest
 		Host.Run(0.2f);
 		Assert.Equal("Levels", Application.loadedLevelName);
 		Assert.Equal(4, ProgressManager.instance.levels.active_level);
-		Reload();
+		ForgetProgress();
 		Assert.True(ProgressManager.instance.levels.Pack(1).Level(4).isOpen);
 		Assert.Equal(94, ProgressManager.instance.game.currency);
 	}
