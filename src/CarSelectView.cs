@@ -36,18 +36,25 @@ public class CarSelectView : CarSelectModel
 
 	private ShopWindowModel shopWindowModel;
 
+	/// <summary>Start has just built the panels' data.</summary>
 	public override void InitView()
 	{
-		TempRefresh();
+		ShowCars();
+	}
+
+	/// <summary>After a purchase the panels' data is built again.</summary>
+	public override void TempRefresh()
+	{
+		UpdateInfo();
+		ShowCars();
 	}
 
 	/// <summary>
 	/// Each car's panel shows its name, its price (coins, or what real-money cars ask for), its
 	/// cups as "have/need", its four figures, and whether it is owned.
 	/// </summary>
-	public override void TempRefresh()
+	private void ShowCars()
 	{
-		UpdateInfo();
 		CoinsTxt.text = TotalCoins.ToString();
 		StarsTxt.text = TotalStars.ToString();
 		for (int i = 0; i < CarsViews.Count && i < CarsInfo.Count; i++)
