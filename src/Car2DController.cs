@@ -167,6 +167,23 @@ public class Car2DController : MonoBehaviour
 	}
 
 	/// <summary>
+	/// The physics reports a hit: health drops by the damage, not below 0, the body shows the damage
+	/// for the health left in percent, and the car is lost when none is left.
+	/// </summary>
+	public void Hit(float damage)
+	{
+		Health = Mathf.Max(0f, Health - damage);
+		if (Skiner != null)
+		{
+			Skiner.BodySkin.CheckBodyDetail(Health / MaxHealth * 100f);
+		}
+		if (Health <= 0)
+		{
+			RaceManager.instance.CarLost(transform);
+		}
+	}
+
+	/// <summary>
 	/// Spends one rocket; the nearest car ahead, if any, is knocked out of the race.
 	/// </summary>
 	public void Fire()

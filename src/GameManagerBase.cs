@@ -9,6 +9,7 @@ public class GameManagerBase : MonoBehaviour
 
 	public virtual void LoadLevel(string nextScene, bool showPrealoader = true)
 	{
+		TogglePause(false);
 		if (showPrealoader && !string.IsNullOrEmpty(preloaderSceneName))
 		{
 			MainPreloaderScript.nextScene = nextScene;

@@ -755,6 +755,17 @@ public class InterfaceModel : MonoBehaviour
 			missionCoins = 0;
 		}
 
+		// A challenge race adds its counts, and a cup for first place, to the running challenge.
+		if (ProgressBase<ProgressManager>.instance.settings.chalengesStart)
+		{
+			ProgressManager.Settings settings = ProgressBase<ProgressManager>.instance.settings;
+			ProgressManager.Challenge challenge = settings.StartDailt ? settings.dailyChal[settings.forDailyStart] : (settings.StartWeek ? settings.weekChal : settings.monthChal);
+			challenge.collectedCoins += raceManager.coins;
+			challenge.makeFlip += raceManager.flipsCount;
+			challenge.killEnemy += raceManager.enemiesKilled;
+			challenge.collectedCup += first ? 1 : 0;
+		}
+
 		bool oldFirst = ProgressBase<ProgressManager>.instance.levels.Pack((int)ProgressBase<ProgressManager>.instance.levels.active_pack).Level((int)ProgressBase<ProgressManager>.instance.levels.active_level).isFirstPlace; 
 		bool oldMissionWin = ProgressBase<ProgressManager>.instance.levels.Pack((int)ProgressBase<ProgressManager>.instance.levels.active_pack).Level((int)ProgressBase<ProgressManager>.instance.levels.active_level).isMissionWin;
 		
@@ -775,6 +786,7 @@ public class InterfaceModel : MonoBehaviour
 		// the levels are saved.
 		if (first || missionWin)
 		{
+            ProgressBase<ProgressManager>.instance.game.losePodryad = 0;
             if (!ProgressBase<ProgressManager>.instance.settings.chalengesStart)
             {
                 raceManager.carController.GhostModule.SaveRecord(3);
@@ -786,6 +798,7 @@ public class InterfaceModel : MonoBehaviour
                 ProgressBase<ProgressManager>.instance.OpenNextLevel();
                 ProgressBase<ProgressManager>.instance.Save(ProgressManager.SaveType.Levels);
                 AnalyticsManager.LogEvent("level_win", String.Format("{0}_{1}", ProgressBase<ProgressManager>.instance.levels.active_pack, ProgressBase<ProgressManager>.instance.levels.active_level));
+                LevelBooster.LevelWin(ProgressBase<ProgressManager>.instance.levels.active_pack, ProgressBase<ProgressManager>.instance.levels.active_level);
 
                 // Pack 5 counts as won once levels 1–9 all have both first place and the mission.
                 // The TournamentWon key is written only once.
@@ -822,8 +835,12 @@ public class InterfaceModel : MonoBehaviour
 		else
 		{
 			AnalyticsManager.LogEvent("level_lose", String.Format("{0}_{1}", ProgressBase<ProgressManager>.instance.levels.active_pack, ProgressBase<ProgressManager>.instance.levels.active_level));
+			ProgressBase<ProgressManager>.instance.game.losePodryad++;
+			ProgressBase<ProgressManager>.instance.game.loseBoss |= raceManager.levelData.mission == SerializableClasses.LevelData.Mission.KillBoss;
 			StartCoroutine(TrackEvent(false));
 		}
+		// The loss counters and a challenge's counts are kept with the Game progress.
+		ProgressBase<ProgressManager>.instance.Save(ProgressManager.SaveType.Game);
 
         if (!ProgressBase<ProgressManager>.instance.settings.chalengesStart)
         {

@@ -153,13 +153,14 @@ public class RaceManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A car is out: another car leaves the race; the player's car stops and is offered the revive
-	/// once, and is lost for good after that.
+	/// A car is out: another car stops and leaves the race; the player's car stops and is offered
+	/// the revive once, and is lost for good after that.
 	/// </summary>
 	public void CarLost(Transform racer)
 	{
 		if (racer != car)
 		{
+			racer.GetComponent<Car2DController>().Enabled = false;
 			carTransforms.Remove(racer);
 			return;
 		}
@@ -204,6 +205,7 @@ public class RaceManager : MonoBehaviour
 			return;
 		}
 		isFinished = true;
+		isStarted = false;
 		carController.EngineModule.Break(true);
 		GameManager.instance.OnStateChange(GameManager.gameState.Finish);
 		InterfaceModel.instance.CalculateResult();

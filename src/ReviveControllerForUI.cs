@@ -108,5 +108,6 @@ public class ReviveControllerForUI : MonoBehaviour
             yield return 0;
         }
         RaceManager.instance.OnDie();
+        Window.SetActive(false);
     }
 }

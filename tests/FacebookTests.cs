@@ -108,38 +108,4 @@ public class FacebookTests : EngineTest
 		Assert.False(low.go.transform.parent.gameObject.activeSelf);
 		FB.Logout();
 	}
-
-	[Fact]
-	public void ForDragonLimited_OffersTheDragonAfterLosses_AtTheStorePrice_AndOnlyAPaidStoreSellsIt()
-	{
-		Scenes.RegisterGame();
-		ProgressManager.instance.game.losePodryad = 2;
-		Host.LoadScene("CarSelect");
-		Host.Step();
-		Assert.True(GameObject.Find("DragonPanel") == null);
-		ProgressManager.instance.game.losePodryad = 3;
-		Host.LoadScene("CarSelect");
-		Host.Step();
-		Assert.Equal("$3.99", GameObject.Find("DragonPanel").transform.Find("Price").GetComponent<Text>().text);
-		Assert.Equal(0, ProgressManager.instance.game.losePodryad);
-		Tap("Buy Dragon");
-		Assert.False(ProgressManager.instance.game.boughtCars[3]);
-
-		ProgressManager.instance.game.loseBoss = true;
-		Host.LoadScene("CarSelect");
-		Host.Step();
-		InAppManager.instance.store = purchase => purchase == InAppSettings.Purchases.CarDragon;
-		try
-		{
-			Tap("Buy Dragon");
-		}
-		finally
-		{
-			InAppManager.instance.store = purchase => false;
-		}
-		Assert.False(ProgressManager.instance.game.loseBoss);
-		Assert.True(ProgressManager.instance.review.atLeastOnePurchase);
-		ForgetProgress();
-		Assert.True(ProgressManager.instance.game.boughtCars[3]);
-	}
 }

@@ -174,7 +174,7 @@ public class MenuTests : EngineTest
 	public void Challenges_ShowTextIconsAndBar_PayTheirRewardOnce_AndStartTheirLevel()
 	{
 		ProgressManager.instance.settings.dailyChal[0].collectedCoins = 100;
-		ProgressManager.instance.settings.weekChal.collectedCup = 2;
+		ProgressManager.instance.settings.weekChal.collectedCup = 4;
 		Levels.active_pack = 3;
 		Host.LoadScene("Levels");
 		Host.Step();
@@ -185,7 +185,7 @@ public class MenuTests : EngineTest
 		Assert.True(day.transform.Find("CoinsIcon").gameObject.activeSelf && day.transform.Find("CoinIcon").gameObject.activeSelf);
 		Assert.False(day.transform.Find("FlipsIcon").gameObject.activeSelf);
 		GameObject week = GameObject.Find("Week 0");
-		Assert.Equal(0.4f, week.transform.Find("Fill").GetComponent<Image>().fillAmount, 3);
+		Assert.Equal(0.8f, week.transform.Find("Fill").GetComponent<Image>().fillAmount, 3);
 		Assert.True(week.transform.Find("CupsIcon").gameObject.activeSelf);
 
 		Host.Click(day.transform.Find("Go").gameObject);
@@ -201,10 +201,21 @@ public class MenuTests : EngineTest
 		Assert.Equal("3_1", Application.loadedLevelName);
 		Assert.True(ProgressManager.instance.settings.chalengesStart && ProgressManager.instance.settings.StartWeek && ProgressManager.instance.settings.StartMissionsCups);
 		Assert.Equal(5, Levels.active_level);
-		Assert.Equal("2/5", Object.FindObjectOfType<InterfaceView>().Coin.text);
-
-		Host.LoadScene("Levels");
+		Assert.Equal("4/5", Object.FindObjectOfType<InterfaceView>().Coin.text);
+		Host.Click(GameObject.Find("ToDoWindow").transform.Find("Start").gameObject);
+		Host.Run(4f);
+		RaceManager.instance.car.position = new Vector3(100, 0, 0);
 		Host.Step();
+		RaceManager.instance.CarFinished(RaceManager.instance.car);
+		Host.Run(4f);
+		Host.Click(GameObject.Find("ResultWindow").transform.Find("Next").gameObject);
+		Host.Run(0.2f);
+		week = GameObject.Find("Week 0");
+		Assert.Equal(1f, week.transform.Find("Fill").GetComponent<Image>().fillAmount);
+		Host.Click(week.transform.Find("Go").gameObject);
+		Host.Click(week.transform.Find("Go").gameObject);
+		Assert.Equal(550, ProgressManager.instance.game.currency);
+
 		Host.Click(GameObject.Find("Day 1").transform.Find("Go").gameObject);
 		Host.Run(0.2f);
 		Assert.Contains(Host.Log, l => l.StartsWith("Ads: video 2"));

@@ -54,6 +54,9 @@ public class RaceTests : EngineTest
 		Assert.Equal(94, ProgressManager.instance.game.currency);
 		Assert.Equal("94", GameObject.Find("Total").GetComponent<UILabel>().text);
 		Assert.True(GameObject.Find("Victory") != null);
+		Host.ApplicationPause(true);
+		Host.ApplicationPause(false);
+		Assert.Equal(GameManager.gameState.Finish, GameManager.instance.currentState);
 		Host.Click(Child("ResultWindow", "Next"));
 		Host.Run(0.2f);
 		Assert.Equal("Levels", Application.loadedLevelName);
@@ -95,7 +98,7 @@ public class RaceTests : EngineTest
 	}
 
 	[Fact]
-	public void Pause_StopsTimeAndShowsThePauseWindow_ResumeGoesBackToTheRace()
+	public void Pause_StopsTimeAndShowsThePauseWindow_ResumeGoesBackToTheRace_AndLevelsLeavesItRunning()
 	{
 		StartRace(1, 1, 1);
 		Host.Run(4f);
@@ -109,6 +112,15 @@ public class RaceTests : EngineTest
 		Assert.Equal(GameManager.gameState.Race, GameManager.instance.currentState);
 		Assert.Equal(1f, Time.timeScale);
 		Assert.True(GameObject.Find("PauseWindow") == null && GameObject.Find("InterfacePanel") != null);
+
+		Host.Click(GameObject.Find("Pause"));
+		Host.Click(Child("PauseWindow", "Levels"));
+		Host.Run(0.2f);
+		GameObject cell = GameObject.Find("Cell 1-1");
+		Host.PointerDown(cell, Vector2.zero);
+		Host.PointerUp(cell, Vector2.zero);
+		Host.Run(0.3f);
+		Assert.Equal("1_1", Application.loadedLevelName);
 	}
 
 	[Fact]
@@ -152,7 +164,7 @@ public class RaceTests : EngineTest
 		Assert.StartsWith("00:02:", GameObject.Find("Timer").GetComponent<Text>().text);
 		Assert.Equal(0.5f, GameObject.Find("Fill").GetComponent<Image>().fillAmount, 1);
 		Host.Run(3f);
-		Assert.True(RaceManager.instance.isFinished);
+		Assert.True(RaceManager.instance.isFinished && GameObject.Find("ReviveWindow") == null);
 
 		StartRace(1, 3, 3);
 		Host.Run(4f);
@@ -234,9 +246,85 @@ public class RaceTests : EngineTest
 		Assert.False(car.turboUse || turbo.GetComponent<Image>().enabled);
 		Assert.Equal(1f, GameObject.Find("Health").GetComponent<Image>().fillAmount);
 
-		RaceManager.instance.CarLost(GameObject.Find("Opponent 3").transform);
+		Transform opponent = GameObject.Find("Opponent 3").transform;
+		RaceManager.instance.CarLost(opponent);
+		float stopped = opponent.position.x;
 		Host.RunUntil(() => !target.enabled, 10f);
 		Assert.Equal(1, RaceManager.instance.position);
+		Host.Step();
+		Assert.Equal(stopped, opponent.position.x);
+	}
+
+	/// <summary>Starts level l of pack 1 and loses it: the car is lost and the revive closed.</summary>
+	static void LoseRace(int level)
+	{
+		StartRace(1, level, 1);
+		RaceManager.instance.CarLost(RaceManager.instance.car);
+		Host.Click(GameObject.Find("Close Revive"));
+	}
+
+	[Fact]
+	public void Losses_HitsDamageAndLoseTheCar_AWinClearsTheLosses_AndThreeInARowOfferTheDragon()
+	{
+		StartRace(1, 1, 1);
+		Host.Run(4f);
+		Car2DController car = RaceManager.instance.carController;
+		tk2dSprite body = car.Skiner.BodySkin.BodySprites;
+		car.Hit(50f);
+		Assert.Equal("body_0.1", body.CurrentSprite.name);
+		Host.Step();
+		Assert.Equal(0.5f, GameObject.Find("Health").GetComponent<Image>().fillAmount);
+		car.Hit(30f);
+		Assert.Equal("body_0.2", body.CurrentSprite.name);
+		car.Hit(100f);
+		Assert.Equal(0f, car.Health);
+		Assert.True(GameObject.Find("ReviveWindow") != null && !RaceManager.instance.isFinished);
+		Host.Run(6f);
+		Assert.True(GameObject.Find("Defeat") != null);
+		Host.Click(Child("ResultWindow", "Restart"));
+		Host.Run(0.1f);
+		Assert.True(LevelBooster.IsPreviousLost(1, 1));
+		Assert.Equal(1, ProgressManager.instance.game.losePodryad);
+
+		Host.Click(Child("ToDoWindow", "Start"));
+		Host.Run(4f);
+		RaceManager.instance.car.position = new Vector3(100, 0, 0);
+		Host.Step();
+		RaceManager.instance.CarFinished(RaceManager.instance.car);
+		Assert.False(LevelBooster.IsPreviousLost(1, 1));
+		Assert.Equal(0, ProgressManager.instance.game.losePodryad);
+
+		LoseRace(2);
+		LoseRace(2);
+		Host.LoadScene("CarSelect");
+		Host.Step();
+		Assert.True(GameObject.Find("DragonPanel") == null);
+		LoseRace(2);
+		ForgetProgress();
+		Assert.Equal(3, ProgressManager.instance.game.losePodryad);
+		Host.LoadScene("CarSelect");
+		Host.Step();
+		Assert.Equal("$3.99", GameObject.Find("DragonPanel").transform.Find("Price").GetComponent<Text>().text);
+		Assert.Equal(0, ProgressManager.instance.game.losePodryad);
+		Host.Click(GameObject.Find("Buy Dragon"));
+		Assert.False(ProgressManager.instance.game.boughtCars[3]);
+
+		ProgressManager.instance.game.loseBoss = true;
+		Host.LoadScene("CarSelect");
+		Host.Step();
+		InAppManager.instance.store = purchase => purchase == InAppSettings.Purchases.CarDragon;
+		try
+		{
+			Host.Click(GameObject.Find("Buy Dragon"));
+		}
+		finally
+		{
+			InAppManager.instance.store = purchase => false;
+		}
+		Assert.False(ProgressManager.instance.game.loseBoss);
+		Assert.True(ProgressManager.instance.review.atLeastOnePurchase);
+		ForgetProgress();
+		Assert.True(ProgressManager.instance.game.boughtCars[3]);
 	}
 
 	static tk2dSprite Sprite(string name, tk2dSpriteCollectionData collection, string shown, Transform parent = null)
