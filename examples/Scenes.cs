@@ -18,7 +18,7 @@ public static class Scenes
 			Host.RegisterResource(file.fullPath, new AudioClip { name = file.fileName });
 		LayerMask.names[8] = "DeadCar";
 		Host.RegisterScene("Preloader", () => Add<MainPreloaderScript>("Preloader"));
-		Host.RegisterScene("Locations", () => new GameObject("Locations"));
+		Host.RegisterScene("Locations", () => Add<LocationsView>("Locations"));
 		Host.RegisterScene("Levels", Levels);
 		Host.RegisterScene("CarSelect", CarSelect);
 		Host.RegisterScene("ShopNew 2", () => Add<UIShopView>("Shop").TutorialGO = Obj("Tutorial", null, false));

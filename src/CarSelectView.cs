@@ -77,8 +77,14 @@ public class CarSelectView : CarSelectModel
 		ShowLocked(have, need);
 	}
 
+	/// <summary>Car 4 is given once the tournament is won; until then its progress shows.</summary>
 	public override void CompleatNemesis(int progress, int max)
 	{
+		if (PlayerPrefs.HasKey("TournamentWon"))
+		{
+			BuyCarForRealMoney(4);
+			return;
+		}
 		ShowLocked(progress, max);
 	}
 

@@ -40,7 +40,7 @@ public class ChallengesItem : MonoBehaviour {
 	void OnEnable(){
 		Check ();
 	}
-	void Start(){
+	void Awake(){
 		INIT ();
 	}
 	public void  INIT(){

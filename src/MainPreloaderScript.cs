@@ -11,6 +11,8 @@ public class MainPreloaderScript : MonoBehaviour
 
 	void Start()
 	{
+		// Making the localization loads the saved language before the first menu shows.
+		_ = LocalizationManagerMTC.instance;
 		string scene = string.IsNullOrEmpty(nextScene) ? firstScene : nextScene;
 		nextScene = null;
 		Application.LoadLevel(scene);

@@ -24,16 +24,9 @@ public class CoreTests : EngineTest
 		Assert.Equal(all.Length, settings.GetAllSKU().Distinct().Count());
 	}
 
-	static void ForgetLanguage()
-	{
-		typeof(LanguageManager).GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-		typeof(LocalizationManagerMTC).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-	}
-
 	[Fact]
 	public void Localization_TextsFollowTheLanguage_AndNextLanguageCycles()
 	{
-		ForgetLanguage();
 		Host.RegisterScene("TestLocalization", () =>
 		{
 			Text code = Make<Text>("code");

@@ -20,6 +20,7 @@ public abstract class EngineTest : IDisposable
 		Audio.Resume();
 		UnityEngine.Random.InitState(1);
 		ForgetProgress();
+		ForgetLanguage();
 	}
 
 	public void Dispose()
@@ -31,6 +32,13 @@ public abstract class EngineTest : IDisposable
 	protected static void ForgetProgress()
 	{
 		typeof(ProgressBase<ProgressManager>).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+	}
+
+	/// <summary>Drops the languages loaded, so the next use loads the saved one.</summary>
+	protected static void ForgetLanguage()
+	{
+		typeof(SmartLocalization.LanguageManager).GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+		typeof(LocalizationManagerMTC).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 	}
 
 	protected static T Make<T>(string name, Transform parent = null) where T : Component

@@ -115,7 +115,11 @@ public class GameTests : EngineTest
 		Assert.Equal("CarSelect", Application.loadedLevelName);
 
 		Host.Step();
-		GameManager.instance.OnStateChange(GameManager.gameState.Menu);
+		Host.PressKey(KeyCode.Escape);
+		Host.Step();
+		Host.PressKey(KeyCode.Escape);
+		Host.Step();
+		Assert.Equal("Locations", Application.loadedLevelName);
 		Host.PressKey(KeyCode.Escape);
 		Assert.Contains("Toast: Are you sure you want to quit the game?", Host.Log);
 		Host.Run(1.3f);

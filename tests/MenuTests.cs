@@ -125,6 +125,11 @@ public class MenuTests : EngineTest
 		Levels.Pack(5).Level(3).isComplete = true;
 		Host.Click(GameObject.Find("Car 4"));
 		Assert.Equal("1/13", GameObject.Find("LockedWindow").transform.Find("Progress").GetComponent<Text>().text);
+		Assert.False(ProgressManager.instance.game.boughtCars[4]);
+		GameObject.Find("LockedWindow").SetActive(false);
+		PlayerPrefs.SetInt("TournamentWon", 1);
+		Host.Click(GameObject.Find("Car 4"));
+		Assert.True(ProgressManager.instance.game.boughtCars[4] && GameObject.Find("LockedWindow") == null);
 
 		Host.Click(GameObject.Find("Car 0"));
 		Host.Run(0.1f);
@@ -171,10 +176,20 @@ public class MenuTests : EngineTest
 	}
 
 	[Fact]
+	public void Challenges_ShowTheSavedLanguageOnTheFirstLoad()
+	{
+		PlayerPrefs.SetString("language", "de");
+		Host.LoadScene("Preloader");
+		Host.Run(0.05f);
+		Assert.Equal("SAMMLE 100 MÜNZEN", GameObject.Find("Day 0").transform.Find("Opis").GetComponent<Text>().text);
+	}
+
+	[Fact]
 	public void Challenges_ShowTextIconsAndBar_PayTheirRewardOnce_AndStartTheirLevel()
 	{
 		ProgressManager.instance.settings.dailyChal[0].collectedCoins = 100;
 		ProgressManager.instance.settings.weekChal.collectedCup = 4;
+		ProgressManager.instance.settings.monthChal.collectedCoins = 20;
 		Levels.active_pack = 3;
 		Host.LoadScene("Levels");
 		Host.Step();
@@ -222,5 +237,10 @@ public class MenuTests : EngineTest
 		Assert.Equal("3_4", Application.loadedLevelName);
 		Assert.True(ProgressManager.instance.settings.StartDailt && ProgressManager.instance.settings.StartMissionsFlips);
 		Assert.Equal(1, ProgressManager.instance.settings.forDailyStart);
+
+		Host.LoadScene("Levels");
+		Host.Step();
+		Host.Click(GameObject.Find("Month 0").transform.Find("Go").gameObject);
+		Assert.Equal(550, ProgressManager.instance.game.currency);
 	}
 }
