@@ -276,13 +276,15 @@ public static class Scenes
 	// ---- Race ----
 
 	/// <summary>
-	/// A race on track t of pack p: its mission comes with the track. The player starts behind
-	/// three opponents; the HUD, the control layouts and the windows sit on the canvas.
+	/// A race on track t of pack p: its mission comes with the track, pack 2's from the missions
+	/// that the physics' reports count. The player starts behind three opponents; the HUD, the
+	/// control layouts and the windows sit on the canvas.
 	/// </summary>
 	static void Race(int pack, int track)
 	{
-		LevelData.Mission[] missions = { LevelData.Mission.Place, LevelData.Mission.Flips, LevelData.Mission.Kills, LevelData.Mission.Time };
-		float[] targets = { 3, 1, 1, 60 };
+		LevelData.Mission[] missions = pack == 2 ? new[] { LevelData.Mission.Coins, LevelData.Mission.Ram, LevelData.Mission.Obstacles, LevelData.Mission.KillBoss }
+			: new[] { LevelData.Mission.Place, LevelData.Mission.Flips, LevelData.Mission.Kills, LevelData.Mission.Time };
+		float[] targets = pack == 2 ? new float[] { 10, 2, 2, 1 } : new float[] { 3, 1, 1, 60 };
 		Camera cam = Add<Camera>("Main Camera");
 		cam.tag = "MainCamera";
 

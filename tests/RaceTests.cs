@@ -255,10 +255,10 @@ public class RaceTests : EngineTest
 		Assert.Equal(stopped, opponent.position.x);
 	}
 
-	/// <summary>Starts level l of pack 1 and loses it: the car is lost and the revive closed.</summary>
-	static void LoseRace(int level)
+	/// <summary>Starts a race and loses it: the car is lost and the revive closed.</summary>
+	static void LoseRace(int pack, int level, int track)
 	{
-		StartRace(1, level, 1);
+		StartRace(pack, level, track);
 		RaceManager.instance.CarLost(RaceManager.instance.car);
 		Host.Click(GameObject.Find("Close Revive"));
 	}
@@ -294,12 +294,12 @@ public class RaceTests : EngineTest
 		Assert.False(LevelBooster.IsPreviousLost(1, 1));
 		Assert.Equal(0, ProgressManager.instance.game.losePodryad);
 
-		LoseRace(2);
-		LoseRace(2);
+		LoseRace(1, 2, 1);
+		LoseRace(1, 2, 1);
 		Host.LoadScene("CarSelect");
 		Host.Step();
 		Assert.True(GameObject.Find("DragonPanel") == null);
-		LoseRace(2);
+		LoseRace(1, 2, 1);
 		ForgetProgress();
 		Assert.Equal(3, ProgressManager.instance.game.losePodryad);
 		Host.LoadScene("CarSelect");
@@ -309,7 +309,7 @@ public class RaceTests : EngineTest
 		Host.Click(GameObject.Find("Buy Dragon"));
 		Assert.False(ProgressManager.instance.game.boughtCars[3]);
 
-		ProgressManager.instance.game.loseBoss = true;
+		LoseRace(2, 1, 4);
 		Host.LoadScene("CarSelect");
 		Host.Step();
 		InAppManager.instance.store = purchase => purchase == InAppSettings.Purchases.CarDragon;

@@ -185,9 +185,13 @@ namespace UnityEngine
 				Collect(child.gameObject, includeInactive, found);
 		}
 
+		/// <summary>The first active object of that name; a name with a '/' is a path from that object down.</summary>
 		public static GameObject Find(string name)
 		{
-			return Host.FindAll(typeof(GameObject)).Cast<GameObject>().FirstOrDefault(g => g.name == name);
+			string[] path = name.Split(new[] { '/' }, 2);
+			return Host.FindAll(typeof(GameObject)).Cast<GameObject>().Where(g => g.name == path[0])
+				.Select(g => path.Length == 1 ? g : g.transform.Find(path[1])?.gameObject)
+				.FirstOrDefault(g => g != null && g.activeInHierarchy);
 		}
 
 		public static GameObject[] FindGameObjectsWithTag(string tag)

@@ -227,6 +227,7 @@ namespace UnityEngine
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 		/// <summary>Host names that this machine resolves to a local stand-in server's address, as a hosts file would.</summary>
 		public static readonly Dictionary<string, string> hosts = new Dictionary<string, string>();
+		static bool hostsRead;
 		readonly Task task;
 		byte[] data = new byte[0];
 		string failure;
@@ -247,6 +248,13 @@ namespace UnityEngine
 					return;
 				}
 				UriBuilder target = new UriBuilder(url);
+				// The setting WWW_HOSTS maps names too: "name=127.0.0.1:8000", several separated by commas.
+				if (!hostsRead)
+				{
+					hostsRead = true;
+					foreach (string entry in (Environment.GetEnvironmentVariable("WWW_HOSTS") ?? string.Empty).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+						hosts[entry.Split('=')[0].Trim()] = entry.Split('=')[1].Trim();
+				}
 				if (hosts.TryGetValue(target.Host, out string address))
 				{
 					// The local stand-in server behind a mapped name speaks plain HTTP.
