@@ -17,6 +17,13 @@ public static class Scenes
 		foreach (AudioFile file in audio.files)
 			Host.RegisterResource(file.fullPath, new AudioClip { name = file.fileName });
 		LayerMask.names[8] = "DeadCar";
+		Host.RegisterResource("CanvasNoVideo", Host.Prefab(() =>
+		{
+			NoVideoAvailable window = Add<NoVideoAvailable>("CanvasNoVideo");
+			window.content = Obj("Content", window.transform, false);
+			Btn("Close", window.content.transform, window.Close);
+			return window.gameObject;
+		}));
 		Host.RegisterScene("Preloader", () => Add<MainPreloaderScript>("Preloader"));
 		Host.RegisterScene("Locations", () => Add<LocationsView>("Locations"));
 		Host.RegisterScene("Levels", Levels);
@@ -163,7 +170,8 @@ public static class Scenes
 	{
 		Transform canvas = Obj("Levels").transform;
 		ScrollRect scroll = Add<ScrollRect>("Scroll", canvas);
-		GalleryCanvasView gallery = Add<GalleryCanvasView>("Gallery", scroll.transform);
+		scroll.content = Add<RectTransform>("Gallery", scroll.transform);
+		GalleryCanvasView gallery = scroll.content.gameObject.AddComponent<GalleryCanvasView>();
 		gallery.IconAnimCurve = AnimationCurve.Linear(0, 1, 1, 1.2f);
 		for (int pack = 1; pack <= 5; pack++)
 			for (int level = 1; level <= 12; level++)
@@ -174,6 +182,7 @@ public static class Scenes
 				Set(cell, "levelNumber", level);
 				foreach (string part in new[] { "opened", "locked", "active", "complete", "star", "cup" })
 					Set(cell, part, Add<RectTransform>(part, cell.transform).gameObject);
+				cell.transform.Find("active").gameObject.SetActive(false);
 				Set(cell, "avatarFB", Add<RectTransform>("avatar", cell.transform).gameObject.AddComponent<RawImage>());
 			}
 		gallery.previewPredatorLocked = Obj("PredatorLocked", Obj("PredatorPreview", canvas).transform);
@@ -182,6 +191,20 @@ public static class Scenes
 		gallery.previewDefenderLocked = Obj("DefenderLocked", Obj("DefenderPreview", canvas).transform);
 		gallery.previewDefenderUnLocked = Btn("DefenderUnLocked", gallery.previewDefenderLocked.transform.parent).gameObject;
 		gallery.previewDefenderUnLocked.SetActive(false);
+
+		// Friends' avatars: a slot for each of the nine levels a pack that scores name, at its cell.
+		FBAvatarsManager avatars = Add<FBAvatarsManager>("FBAvatars", gallery.transform);
+		avatars.AvatarHolder = Obj("AvatarHolder", avatars.transform);
+		avatars.AvatarFrames = Obj("AvatarFrames", avatars.transform);
+		for (int pack = 1; pack <= 5; pack++)
+			for (int level = 1; level <= 9; level++)
+			{
+				Transform slot = Obj("Slot " + pack + "-" + level, avatars.AvatarHolder.transform).transform;
+				slot.localPosition = gallery.transform.Find("Cell " + pack + "-" + level).localPosition;
+				RawImage avatar = Add<RawImage>("Avatar", slot);
+				avatars.avatars.Add(new FBAvatarsManager.FBAvatarHolder((pack - 1) * 9 + level, avatar.gameObject, avatar));
+				Obj("f" + ((pack - 1) * 9 + level), avatars.AvatarFrames.transform);
+			}
 
 		GalleryCanvasViewWindows windows = Add<GalleryCanvasViewWindows>("Windows", canvas);
 		foreach (string popup in new[] { "fb_beatFriend", "fb_ConnectionFailed", "fb_ConnectionSuccess", "NoCupsPanel", "BuyPackPanel", "TurnireOpenedWindow", "CongratsPanel", "fbNewObj", "fbNewObjConnected" })
@@ -361,14 +384,15 @@ public static class Scenes
 		Btn("Start", windows.ToDoWindow.transform, view.OnBtnRightClick);
 		Btn("Levels", windows.ToDoWindow.transform, view.OnBtnLeftClick);
 		windows.PauseWindow = Obj("PauseWindow", windows.transform, false);
-		Btn("Resume", windows.PauseWindow.transform, view.OnBtnRightClick);
-		Btn("Levels", windows.PauseWindow.transform, view.OnBtnLeftClick);
+		Caption(view.localize, Obj("Title", windows.PauseWindow.transform), "PAUSE");
+		Caption(view.localize, Btn("Resume", windows.PauseWindow.transform, view.OnBtnRightClick).gameObject, "RESUME");
+		Caption(view.localize, Btn("Levels", windows.PauseWindow.transform, view.OnBtnLeftClick).gameObject, "LEVELS");
 		windows.ResultWindow = Obj("ResultWindow", windows.transform, false);
 		Transform result = windows.ResultWindow.transform;
-		windows.Victory = Obj("Victory", result);
-		windows.Defeat = Obj("Defeat", result);
-		Btn("Restart", result, view.OnBtnLeftClick);
-		Btn("Next", result, view.OnBtnRightClick);
+		windows.Victory = Caption(view.localize, Obj("Victory", result), "VICTORY");
+		windows.Defeat = Caption(view.localize, Obj("Defeat", result), "DEFEAT");
+		Caption(view.localize, Btn("Restart", result, view.OnBtnLeftClick).gameObject, "RESTART");
+		Caption(view.localize, Btn("Next", result, view.OnBtnRightClick).gameObject, "NEXT");
 		Button bonus = Btn("Video Bonus", result);
 		bonus.onClick.AddListener(() => { model.ShowVideoForCoins(); bonus.gameObject.SetActive(false); });
 		Btn("Share", result, model.PostFb);
@@ -384,6 +408,15 @@ public static class Scenes
 		panel.headBounty = Add<UILabel>("Bounty", panel.transform);
 		panel.total = Add<UILabel>("Total", panel.transform);
 		panel.gameObject.SetActive(false);
+	}
+
+	/// <summary>A fixed label whose text is its key in the language files, for the localizer.</summary>
+	static GameObject Caption(interfacesLocalizator localize, GameObject target, string key)
+	{
+		Text text = target.AddComponent<Text>();
+		text.text = key;
+		localize.textsToLocalize.Add(text);
+		return target;
 	}
 
 	static Car2DController Car(string name, float x, float speed)

@@ -15,6 +15,7 @@ public class CoreTests : EngineTest
 		Assert.Equal("com.lorvizo.car2", settings.GetSKU(InAppSettings.Purchases.CarDragon));
 		Assert.Equal("$3.99", settings.GetDefaultPrice(InAppSettings.Purchases.CarDragon));
 		Assert.Equal("$8.00", settings.GetDefaultPrice(InAppSettings.Purchases.Megapack));
+		Assert.Null(settings.GetDefaultPrice((InAppSettings.Purchases)99));
 		PlayerPrefs.SetString("com.lorvizo.car2", "$5.49");
 		Assert.Equal("$5.49", settings.GetDefaultPrice(InAppSettings.Purchases.CarDragon));
 
@@ -27,28 +28,24 @@ public class CoreTests : EngineTest
 	[Fact]
 	public void Localization_TextsFollowTheLanguage_AndNextLanguageCycles()
 	{
-		Host.RegisterScene("TestLocalization", () =>
-		{
-			Text code = Make<Text>("code");
-			Make<TestLocalization>("test").t = code;
-			interfacesLocalizator localizator = Make<interfacesLocalizator>("hud");
-			localizator.Go123 = "GO";
-			foreach (string key in new[] { "RESUME", "NO SUCH KEY" })
-				localizator.textsToLocalize.Add(Make<Text>(key));
-			localizator.textsToLocalize.ForEach(t => t.text = t.name);
-		});
+		Scenes.RegisterGame();
+		Scenes.RegisterDemos();
 		Host.LoadScene("TestLocalization");
 		Host.Step();
-		Assert.Equal("de", GameObject.Find("code").GetComponent<Text>().text);
-		Assert.Equal("WEITER", GameObject.Find("RESUME").GetComponent<Text>().text);
-		Assert.Equal("NO SUCH KEY", GameObject.Find("NO SUCH KEY").GetComponent<Text>().text);
-		Assert.Equal("LOS!", UnityEngine.Object.FindObjectOfType<interfacesLocalizator>().GetWord("GO"));
+		Assert.Equal("de", GameObject.Find("Language").GetComponent<Text>().text);
+		Host.LoadScene("1_1");
+		Host.Step();
+		Transform windows = GameObject.Find("Windows").transform;
+		Assert.Equal("WEITER", windows.Find("PauseWindow/Resume").GetComponent<Text>().text);
+		Assert.Equal("NIEDERLAGE", windows.Find("ResultWindow/Defeat").GetComponent<Text>().text);
+		Assert.Equal("LOS!", UnityEngine.Object.FindObjectOfType<InterfaceView>().GoSprite.text);
 
-		UnityEngine.Object.FindObjectOfType<TestLocalization>().OnNext();
+		Host.LoadScene("TestLocalization");
 		Host.Step();
+		Assert.Equal("en", GameObject.Find("Language").GetComponent<Text>().text);
+		Host.LoadScene("1_1");
 		Host.Step();
-		Assert.Equal("en", GameObject.Find("code").GetComponent<Text>().text);
-		Assert.Equal("RESUME", GameObject.Find("RESUME").GetComponent<Text>().text);
+		Assert.Equal("RESUME", GameObject.Find("Windows").transform.Find("PauseWindow/Resume").GetComponent<Text>().text);
 
 		ForgetLanguage();
 		PlayerPrefs.Save();

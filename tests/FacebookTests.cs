@@ -78,24 +78,17 @@ public class FacebookTests : EngineTest
 	[Fact]
 	public void FBAvatarsManager_PlacesFriendsOnTheSlotsOfTheirScores_AndAMoveLeavesTheOldSlot()
 	{
-		FBAvatarsManager map = Make<FBAvatarsManager>("avatars");
-		map.gameObject.SetActive(false);
-		map.AvatarHolder = new GameObject("holder");
-		map.AvatarFrames = new GameObject("frames");
-		foreach (int slot in new[] { 3, 14 })
-		{
-			GameObject avatar = Make<RawImage>("avatar", Make<Transform>("slot " + slot, map.AvatarHolder.transform)).gameObject;
-			map.avatars.Add(new FBAvatarsManager.FBAvatarHolder(slot, avatar, avatar.GetComponent<RawImage>()));
-			Make<Transform>("f" + slot, map.AvatarFrames.transform);
-		}
+		Scenes.RegisterGame();
 		FB.Init(() => { });
 		FB.Login("", r => { });
 		FB.scores["200"] = ("Ann", 103);
 		FBUserScore ann = new FBUserScore { UserID = "200", Score = 103, AppID = FB.AppId, image = Filled(2, Color.red) };
 		FBManager.users.Add(ann);
-		map.gameObject.SetActive(true);
+		Host.LoadScene("Levels");
 		Host.Step();
-		FBAvatarsManager.FBAvatarHolder low = map.avatars[0], high = map.avatars[1];
+		FBAvatarsManager map = UnityEngine.Object.FindObjectOfType<FBAvatarsManager>();
+		FBAvatarsManager.FBAvatarHolder low = map.avatars.Find(a => a.number == 3), high = map.avatars.Find(a => a.number == 14);
+		Assert.Same(low.go.transform.parent, GameObject.Find("Slot 1-3").transform);
 		Assert.True(low.go.activeSelf && low.frameOver.activeSelf);
 		Assert.Equal(Color.red, ((Texture2D)low.rawImage.texture).GetPixel(0, 0));
 		Assert.False(high.go.activeSelf);

@@ -32,7 +32,7 @@ public class MenuTests : EngineTest
 		Assert.True(Part("Cell 1-1", "complete").activeSelf && Part("Cell 1-1", "star").activeSelf);
 		Assert.False(Part("Cell 1-1", "cup").activeSelf || Part("Cell 1-1", "locked").activeSelf);
 		Assert.True(Part("Cell 1-3", "locked").activeSelf && !Part("Cell 1-3", "opened").activeSelf);
-		Assert.True(Part("Cell 1-2", "active").activeSelf);
+		Assert.True(Part("Cell 1-2", "active").activeSelf && !Part("Cell 1-3", "active").activeSelf);
 		Host.Run(0.25f);
 		Assert.Equal(1.1f, Part("Cell 1-2", "active").transform.localScale.x, 1);
 		Assert.Equal(GameManager.gameState.Levels, GameManager.instance.currentState);

@@ -330,7 +330,6 @@ public class RaceTests : EngineTest
 	static tk2dSprite Sprite(string name, tk2dSpriteCollectionData collection, string shown, Transform parent = null)
 	{
 		tk2dSprite sprite = Make<tk2dSprite>(name, parent);
-		sprite.gameObject.AddComponent<Renderer>();
 		sprite.Collection = collection;
 		sprite.SetSprite(shown);
 		return sprite;

@@ -45,14 +45,7 @@ public class ServicesTests : EngineTest
 	[Fact]
 	public void NoVideoAvailable_OneWindowAtATime_ContentAFrameLater_CloseRunsTheCallback()
 	{
-		Host.RegisterResource("CanvasNoVideo", Host.Prefab(() =>
-		{
-			NoVideoAvailable w = Make<NoVideoAvailable>("CanvasNoVideo");
-			w.content = new GameObject("content");
-			w.content.transform.SetParent(w.transform);
-			w.content.SetActive(false);
-			return w.gameObject;
-		}));
+		Scenes.RegisterGame();
 		string called = null;
 		NoVideoAvailable.Show(() => called = "first");
 		NoVideoAvailable.Show(() => called = "second");
@@ -62,7 +55,7 @@ public class ServicesTests : EngineTest
 		Host.Step();
 		Assert.True(window.content.activeSelf);
 
-		window.Close();
+		Host.Click(GameObject.Find("CanvasNoVideo(Clone)/Content/Close"));
 		Host.Step();
 		Assert.Equal("second", called);
 		Assert.True(window == null);

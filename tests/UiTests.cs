@@ -8,15 +8,15 @@ public class UiTests : EngineTest
 	[Fact]
 	public void LevelGalleryCloud_FollowsTheScrollScaledPerAxis()
 	{
-		Transform content = Make<Transform>("content");
-		LevelGalleryCloud cloud = Make<LevelGalleryCloud>("cloud");
-		cloud.scrollContent = content;
-		cloud.dxyMovement = new Vector2(0.5f, 0f);
-		cloud.transform.localPosition = new Vector3(1, 1, 0);
+		Scenes.RegisterGame();
+		Host.LoadScene("Levels");
 		Host.Step();
-		content.localPosition = new Vector3(100, 40, 2);
+		Transform cloud = GameObject.Find("Cloud").transform, gallery = GameObject.Find("Gallery").transform;
+		Vector3 from = gallery.localPosition;
+		GameObject.Find("Scroll").GetComponent<ScrollRect>().horizontalNormalizedPosition = 0.5f;
 		Host.Step();
-		Assert.Equal(new Vector3(51, 1, 2), cloud.transform.localPosition);
+		Assert.True(gallery.localPosition.x < from.x);
+		Assert.Equal(new Vector3(0.5f * (gallery.localPosition.x - from.x), 0, 0), cloud.localPosition);
 	}
 
 	[Fact]

@@ -540,6 +540,9 @@ namespace UnityEngine
 				foreach (object item in list) copy.Add(Remap(item, map, null));
 				return copy;
 			}
+			// A copied event calls the copy's own components where the original's called the original's.
+			if (value is UnityEngine.Events.UnityEvent e)
+				return e.Copy(call => call.Target is Object o2 && map.TryGetValue(o2, out object to) ? (UnityEngine.Events.UnityAction)Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction), to, call.Method) : call);
 			if (value.GetType().IsDefined(typeof(SerializableAttribute), false) && !(value is Delegate))
 			{
 				object copy = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(value, null);

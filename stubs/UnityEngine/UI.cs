@@ -1,6 +1,8 @@
 // Plain stand-in for the Unity engine (written from the calls in src/, not Unity's code): the UI
 // components, events, pointer events and the scene management namespace.
+using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine.Events
 {
@@ -17,6 +19,14 @@ namespace UnityEngine.Events
 		public void Invoke()
 		{
 			foreach (UnityAction call in listeners.ToArray()) call();
+		}
+
+		/// <summary>A copy with its own listeners, each passed through remap.</summary>
+		internal UnityEvent Copy(Func<UnityAction, UnityAction> remap)
+		{
+			UnityEvent copy = new UnityEvent();
+			foreach (UnityAction call in listeners) copy.listeners.Add(remap(call));
+			return copy;
 		}
 	}
 }
@@ -83,9 +93,26 @@ namespace UnityEngine.UI
 		public UnityEvent onClick = new UnityEvent();
 	}
 
-	/// <summary>Scrolls its content between 0 (left edge) and 1 (right edge).</summary>
+	/// <summary>
+	/// Scrolls its content between 0 (left edge) and 1 (right edge): the content's x runs from 0
+	/// at 0 to minus its width at 1, its width being the span of its children.
+	/// </summary>
 	public class ScrollRect : MonoBehaviour
 	{
-		public float horizontalNormalizedPosition;
+		public RectTransform content;
+		float position;
+
+		public float horizontalNormalizedPosition
+		{
+			get { return position; }
+			set
+			{
+				position = value;
+				if (content == null) return;
+				float[] xs = content.Cast<Transform>().Select(t => t.localPosition.x).DefaultIfEmpty(0f).ToArray();
+				Vector3 at = content.localPosition;
+				content.localPosition = new Vector3(-(xs.Max() - xs.Min()) * value, at.y, at.z);
+			}
+		}
 	}
 }

@@ -25,6 +25,7 @@ public class tk2dSpriteCollectionData : Object
 	}
 }
 
+[RequireComponent(typeof(Renderer))]
 public class tk2dBaseSprite : MonoBehaviour
 {
 	public tk2dSpriteCollectionData Collection;
