@@ -137,9 +137,9 @@ public class AnimatedRawImage : MonoBehaviour
                 return (num == 0) ? (texture.width - i) : i;
             case AnimType.TopLeft:
             case AnimType.TopRight:
-                // Top variants reuse the bottom mappings with x and y swapped: type - 2 turns
+                // Top variants reuse the bottom mappings with y mirrored: type - 2 turns
                 // TopLeft into BottomLeft and TopRight into BottomRight.
-                return GetYPos(i, type - 2, num);
+                return GetXPos(i, type - 2, num);
         }
         return 0;
     }
@@ -154,7 +154,7 @@ public class AnimatedRawImage : MonoBehaviour
                 return (num == 0) ? j : (texture.height - j);
             case AnimType.TopLeft:
             case AnimType.TopRight:
-                return GetXPos(j, type - 2, num);
+                return GetYPos(j, type - 2, 1 - num);
         }
         return 0;
     }

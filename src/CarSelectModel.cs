@@ -246,7 +246,7 @@ public class CarSelectModel : MonoBehaviour
     {
         if (car == 1)
         {
-            return ProgressBase<ProgressManager>.instance.levels.Pack(2).Level(8).isFirstPlace || ProgressBase<ProgressManager>.instance.levels.Pack(2).Level(8).isMissionWin;
+            return ProgressBase<ProgressManager>.instance.levels.Pack(2).Level(9).isFirstPlace || ProgressBase<ProgressManager>.instance.levels.Pack(2).Level(9).isMissionWin;
         }
         // All three thresholds must be met. A price of 0 in any of them never blocks the purchase.
         return PriceData[car].CarPrice <= TotalCoins && TotalStars >= PriceData[car].CarStars && TotalCups >= PriceData[car].CarCups;

@@ -82,7 +82,7 @@ public class ControllsMessenger : MonoBehaviour {
 
 	public void StopRot()
 	{
-		if (Car != null && Car.SuspensionModule.Enabled) 
+		if (Car != null && Car.Enabled) 
 		{
 			Car.rotationUse = 0;
 		}

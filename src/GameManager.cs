@@ -37,6 +37,7 @@ public class GameManager : GameManagerBase
 
 		// The old state is stored before the switch so that Race can tell whether it follows
 		// Pause.
+		gameState before = p_previousState;
 		p_previousState = currentState;
 		currentState = gs;
 		switch(gs)
@@ -89,11 +90,13 @@ public class GameManager : GameManagerBase
 				Audio.Play("game_finish_intro");
 				break;
 			case gameState.PrevState:
-				// The nested call re-enters with the state from before this call and saves
-				// progress itself, so the save below runs twice. The guard stops the recursion
-				// when that earlier state was PrevState too.
-				if(p_previousState== gs) break;
-				OnStateChange(p_previousState);
+				// The state just left is put back, so the nested call re-enters the state from
+				// before it with the state just left as the previous one. It saves progress
+				// itself, so the save below runs twice. The guard stops the recursion when that
+				// earlier state was PrevState too.
+				currentState = p_previousState;
+				if(before== gs) break;
+				OnStateChange(before);
 
 				break;
 			case gameState.CarSelect :
@@ -275,8 +278,11 @@ public class GameManager : GameManagerBase
 	public void ShowSpilVideo(bool showNoVideo, Action<bool> onVideoSucses = null)
 	{
 		Debug.Log("开始播放视频");
-		YAdsController.ShowVideo(2,"播放激励视频");
-		if(onVideoSucses != null) onVideoSucses(true);
+		pShowNoVideoWindow = showNoVideo;
+		YAdsController.ShowVideo(2,"播放激励视频", watched => {
+			if(!watched) Spil_OnNoVideo();
+			if(onVideoSucses != null) onVideoSucses(watched);
+		});
 	}
 	private System.Collections.IEnumerator iCheckVideo;
 	private IEnumerator checkNoVideo(){

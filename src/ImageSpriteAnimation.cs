@@ -9,7 +9,7 @@ public class ImageSpriteAnimation : MonoBehaviour {
     public bool IgnoreTimeScale;
 
     public List<Sprite> Sprites = new List<Sprite>();
-    bool play;
+    bool play = true;
 
     #region Privates
 

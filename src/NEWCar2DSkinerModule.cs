@@ -26,7 +26,8 @@ public class NEWCar2DSkinerModule : NEWCar2DSkinerModuleBase
 		TurboSkin.SetSprite(TurboType);
 		engineSkin.SetSprite(EngineType);
 		AbsorsesSkin.SetSprite(AbsorsType);
-		RocketSkin.SetSpriteWeapon(weapon);
+		if(weapon != -1)
+			RocketSkin.SetSpriteWeapon(weapon);
 		if(TuningType != null && TuningSkin.TuningSprites.Count > 0)
 			TuningSkin.SetSprite(TuningType);
 		if(PaintType != -1)
@@ -51,6 +52,8 @@ public class NEWCar2DSkinerModule : NEWCar2DSkinerModuleBase
 		}
 		public  void SetBodyColor(int _color)
 		{
+			if(BodySprites == null)
+				return;
 			switch(_color)
 			{
 			// Keeps the current colour. Any value not handled below also leaves the colour
@@ -295,7 +298,7 @@ if(destrobj.GetComponent<Collider2D>() == null)
 			if(WeaponSprite == null)
 				return;
 			
-			// Init passes -1 by default, which would give a name ending in "-1".
+			// Init skips its default of -1, which would give a name ending in "-1".
 			WeaponSprite.SetSprite(WeaponSprite.CurrentSprite.name.Remove(WeaponSprite.CurrentSprite.name.Length-1)+RocketType);
 		}
 	}

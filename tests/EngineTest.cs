@@ -19,6 +19,7 @@ public abstract class EngineTest : IDisposable
 		Audio.Stop();
 		Audio.Resume();
 		UnityEngine.Random.InitState(1);
+		YAdsController.watched = place => false;
 		ForgetProgress();
 		ForgetLanguage();
 	}

@@ -29,6 +29,10 @@ public class GameTests : EngineTest
 		game.OnStateChange(GameManager.gameState.Race);
 		Assert.Equal(1f, Time.timeScale);
 		Assert.False(Audio.pausedBackground || Audio.paused);
+		game.OnStateChange(GameManager.gameState.Pause);
+		game.OnStateChange(GameManager.gameState.PrevState);
+		Assert.Equal(GameManager.gameState.Race, game.currentState);
+		Assert.False(Time.timeScale == 0f || Audio.paused);
 
 		game.LoadLevel("CarSelect");
 		Assert.Equal("CarSelect", MainPreloaderScript.nextScene);
@@ -40,7 +44,11 @@ public class GameTests : EngineTest
 		Host.Step();
 		Assert.Equal("Levels", Application.loadedLevelName);
 
-		bool watched = false;
+		bool? watched = null;
+		game.ShowSpilVideo(true, ok => watched = ok);
+		Assert.False(watched);
+		Assert.Single(UnityEngine.Object.FindObjectsOfType<NoVideoAvailable>());
+		YAdsController.watched = place => true;
 		game.ShowSpilVideo(false, ok => watched = ok);
 		Assert.True(watched);
 		Assert.Contains(Host.Log, l => l.StartsWith("Ads: video 2"));

@@ -110,6 +110,8 @@ public class MenuTests : EngineTest
 		Host.Click(GameObject.Find("Car 1"));
 		Assert.Equal("0/10", GameObject.Find("LockedWindow").transform.Find("Progress").GetComponent<Text>().text);
 		GameObject.Find("LockedWindow").SetActive(false);
+		Levels.Pack(2).Level(8).isFirstPlace = true;
+		Assert.False(Object.FindObjectOfType<CarSelectModel>().isPurchaseAvalible(1));
 		Levels.Pack(2).Level(9).isFirstPlace = true;
 		Host.Click(GameObject.Find("Car 1"));
 		Assert.True(ProgressManager.instance.game.boughtCars[1]);
@@ -231,6 +233,7 @@ public class MenuTests : EngineTest
 		Host.Click(week.transform.Find("Go").gameObject);
 		Assert.Equal(550, ProgressManager.instance.game.currency);
 
+		YAdsController.watched = place => true;
 		Host.Click(GameObject.Find("Day 1").transform.Find("Go").gameObject);
 		Host.Run(0.2f);
 		Assert.Contains(Host.Log, l => l.StartsWith("Ads: video 2"));

@@ -168,9 +168,16 @@ public class RaceTests : EngineTest
 
 		StartRace(1, 3, 3);
 		Host.Run(4f);
+		RaceManager.instance.CarLost(RaceManager.instance.car);
+		Host.Click(GameObject.Find("Revive Video"));
+		Assert.True(RaceManager.instance.isFinished && GameObject.Find("CanvasNoVideo(Clone)") != null);
+
+		StartRace(1, 3, 3);
+		Host.Run(4f);
 		Car2DController car = RaceManager.instance.carController;
 		RaceManager.instance.CarLost(car.transform);
 		Assert.False(car.Enabled);
+		YAdsController.watched = place => true;
 		Host.Click(GameObject.Find("Revive Video"));
 		Host.Step();
 		Assert.True(car.Enabled && !RaceManager.instance.isFinished);
@@ -192,6 +199,7 @@ public class RaceTests : EngineTest
 		RaceManager.instance.CarFinished(RaceManager.instance.car);
 		int paid = ProgressManager.instance.game.currency;
 		Host.Run(4f);
+		YAdsController.watched = place => true;
 		Host.Click(GameObject.Find("Video Bonus"));
 		Assert.True(GameObject.Find("Video Bonus") == null);
 		Assert.Equal(2 * paid, ProgressManager.instance.game.currency);
@@ -208,6 +216,7 @@ public class RaceTests : EngineTest
 		Car2DController car = RaceManager.instance.carController;
 		GameObject controls = GameObject.Find("RightHandControlls");
 		GameObject right = controls.transform.Find("Right").gameObject;
+		car.SuspensionModule.Enabled = false;
 		Host.PointerDown(right, Vector2.zero);
 		Assert.Equal(1, car.rotationUse);
 		Host.Run(2.1f);
@@ -338,7 +347,7 @@ public class RaceTests : EngineTest
 	[Fact]
 	public void Skinners_SetPartsFromTheUpgrades_PaintAndColour_DamageAndWreck()
 	{
-		tk2dSpriteCollectionData parts = new tk2dSpriteCollectionData("body_2.0", "body_4.0", "body_4.1", "wheel_0.0", "wheel_3.0", "paint_0.0.0", "paint_0.2.0", "paint_1.1.0", "engine_0", "engine_1");
+		tk2dSpriteCollectionData parts = new tk2dSpriteCollectionData("body_2.0", "body_4.0", "body_4.1", "wheel_0.0", "wheel_3.0", "paint_0.0.0", "paint_0.2.0", "paint_1.1.0", "engine_0", "engine_1", "rocket_1");
 		MainCamera();
 		Car2DSkinerModule skin = new Car2DSkinerModule();
 		skin.BodySkin.BodySprites = Sprite("body", parts, "body_2.0");
@@ -368,6 +377,11 @@ public class RaceTests : EngineTest
 		Camera.main.transform.position = new Vector3(500, 0, -10);
 		Host.Run(2f / 60f);
 		Assert.False(wreck.activeSelf);
+
+		NEWCar2DSkinerModule bare = Make<NEWCar2DSkinerModule>("bare");
+		bare.RocketSkin.WeaponSprite = Sprite("rocket", parts, "rocket_1");
+		bare.Init();
+		Assert.DoesNotContain(Host.Log, l => l.Contains("rocket_-1"));
 
 		ProgressManager.instance.cars[0].boughtWheels = 2;
 		StartRace(1, 1, 1);

@@ -82,15 +82,21 @@ public class UiTests : EngineTest
 		anim.FrameRate = 10;
 		anim.loop = true;
 		for (int i = 0; i < 4; i++) anim.Sprites.Add(new Sprite { name = "frame" + i });
+		ImageSpriteAnimation once = Make<ImageSpriteAnimation>("once");
+		once.FrameRate = 10;
+		once.IgnoreTimeScale = true;
+		once.Sprites = anim.Sprites;
 		Host.Step(2.35f);
 		Image image = anim.GetComponent<Image>();
 		Assert.Equal("frame3", image.overrideSprite.name);
+		Assert.Equal("frame3", once.GetComponent<Image>().overrideSprite.name);
 		Time.timeScale = 0f;
 		Host.Step(0.1f);
 		Assert.Equal("frame3", image.overrideSprite.name);
 		anim.IgnoreTimeScale = true;
 		Host.Step(0.1f);
 		Assert.Equal("frame1", image.overrideSprite.name);
+		Assert.Equal("frame3", once.GetComponent<Image>().overrideSprite.name);
 	}
 
 	static bool All(Texture2D t, Color c)
@@ -117,6 +123,13 @@ public class UiTests : EngineTest
 		Host.Step();
 		Assert.Null(avatar.GetComponent<AnimatedRawImage>());
 		Assert.False(avatar.activeSelf);
+
+		// The seed draws TopLeft for the turn to the second image: it starts in the top-left corner.
+		UnityEngine.Random.InitState(3);
+		AnimatedRawImage.SetAnimatedTextures(avatar, Filled(8, Color.red), Filled(8, Color.blue));
+		Texture2D shown = (Texture2D)image.texture;
+		Assert.True(Host.RunUntil(() => shown.GetPixel(0, 7) == Color.blue));
+		Assert.Equal(Color.red, shown.GetPixel(1, 1));
 	}
 
 	[Fact]

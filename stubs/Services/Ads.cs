@@ -2,12 +2,15 @@
 using System;
 using UnityEngine;
 
-/// <summary>The rewarded-video service: a request is logged and no video plays.</summary>
+/// <summary>The rewarded-video service: a request is logged, no video plays, and the caller hears that none was watched.</summary>
 public class YAdsController : MonoBehaviour
 {
 	/// <summary>How many videos unlock car 2 and car 3.</summary>
 	public static int cartime_1 = 3;
 	public static int cartime_2 = 3;
+
+	/// <summary>The ad network's answer to a video: watched to its end or not. This stand-in plays none.</summary>
+	public static Func<int, bool> watched = place => false;
 
 	public static void ShowVideo(int place, string reason)
 	{
@@ -17,6 +20,7 @@ public class YAdsController : MonoBehaviour
 	public static void ShowVideo(int place, string reason, Action<bool> onClosed)
 	{
 		Debug.Log("Ads: video " + place + " (" + reason + ")");
+		if (onClosed != null) onClosed(watched(place));
 	}
 
 	public static void ShowToast(string text)
