@@ -18,6 +18,8 @@ public class AnimatedRawImage : MonoBehaviour
 
         //создаем новую текстуру из предыдущей, чтобы пиксели менять на том же формате
         var pixels = texture.GetPixels32();
+        if (animImg.texture != null)
+            Destroy(animImg.texture);
         animImg.texture = new Texture2D(texture.width, texture.height, TextureFormat.ARGB32, false);
         animImg.texture.SetPixels32(pixels);
         animImg.texture.Apply();
@@ -31,7 +33,10 @@ public class AnimatedRawImage : MonoBehaviour
     {
         var animImg = go.GetComponent<AnimatedRawImage>();
         if (animImg != null)
+        {
+            Destroy(animImg.texture);
             Destroy(animImg);
+        }
         go.SetActive(false);
     }
 
@@ -46,6 +51,7 @@ public class AnimatedRawImage : MonoBehaviour
         animTex.textures = textures;
         animTex.gameObject.SetActive(true);
         // With a single texture there is no animation, and the first frame stays shown.
+        animTex.StopAllCoroutines();
         if (textures.Length > 1)
             animTex.StartCoroutine(animTex.Animating());
     }

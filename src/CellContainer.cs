@@ -122,7 +122,7 @@ public class CellContainer : MonoBehaviour, IPointerDownHandler, IPointerUpHandl
     /// </summary>
     public void SetState(bool locked, bool complete = false, bool star = false, bool cup = false)
     {
-        if (opened != null && this.complete != null)
+        if (opened != null)
         {
             opened.SetActive(!locked);
         }

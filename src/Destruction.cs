@@ -10,7 +10,7 @@ public class Destruction : MonoBehaviour{
 	// Update is called once per frame
 	void Update () {
 		
-		if (Input.GetMouseButtonDown (0)) {
+		if (Input.GetMouseButtonDown (0) && Input.touchCount == 0) {
 			 
 			
 				 

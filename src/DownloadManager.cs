@@ -29,8 +29,8 @@ public class DownloadManager : MonoBehaviour
 		{
             if(action != null)
                 action(www.text);
-            Destroy (this);
         }
+        Destroy (gameObject);
     }
 
 }

@@ -407,13 +407,13 @@ public static class FBManager
 
 
     /// <summary>
-    /// A delete reports through OnUserScoreSubmited; OnUserScoreDeleted is never raised.
+    /// A delete reports through OnUserScoreDeleted.
     /// </summary>
     static void OnScoreDeleted(FBResult result)
     {
         if (result.Error != null)
         {
-            OnUserScoreSubmited(false);
+            OnUserScoreDeleted(false);
             return;
         }
 
@@ -421,7 +421,7 @@ public static class FBManager
 
         if(!dict.ContainsKey("success"))
         {
-            OnUserScoreSubmited(false);
+            OnUserScoreDeleted(false);
             return;
         }
 
@@ -437,11 +437,11 @@ public static class FBManager
             AddToUserScores(score);
             AddToAppScores(score);
 
-            OnUserScoreSubmited(true);
+            OnUserScoreDeleted(true);
         }
         else
         {
-            OnUserScoreSubmited(false);
+            OnUserScoreDeleted(false);
         }
     }
 
@@ -479,9 +479,9 @@ public static class FBManager
 
     static void PostCallback(FBResult result)
     {
-        // On error no completion event fires at all.
         if (result.Error != null)
         {
+            OnPostComplete(false);
             return;
         }
 

@@ -1013,6 +1013,7 @@ public class InterfaceModel : MonoBehaviour
         {
             if (pVideoAd == VideoAdType.Booster)
             {
+                pVideoAd = VideoAdType.Default;
                 CanvasWindows.instance.AddBoosterInSeconds();
             }
             else if (pVideoAd == VideoAdType.Percents)

@@ -23,6 +23,11 @@ public class Target: MonoBehaviour
         }
     }
 
+    void OnDestroy()
+    {
+        Car2DWeaponModuleBase.TargetEvent -= TargetDirect;
+    }
+
     void TargetDirect(Vector2 trans)
     {
         if (sprit == null)

@@ -169,9 +169,9 @@ public class testImages : MonoBehaviour {
                 return (num == 0)?(text.width-i):(i);
             case AnimType.TopLeft:
             case AnimType.TopRight:
-                // type - 2 turns each Top value into its Bottom counterpart with x and y swapped,
+                // type - 2 turns each Top value into its Bottom counterpart, with y mirrored,
                 // so the enum order must stay as declared.
-                return GetYPos(i, type - 2, num);
+                return GetXPos(i, type - 2, num);
             default:
                 return 0;
         }
@@ -186,7 +186,7 @@ public class testImages : MonoBehaviour {
                 return (num == 0) ? (j) : (text.height - j);
             case AnimType.TopLeft:
             case AnimType.TopRight:
-                return GetXPos(j, type - 2, num);
+                return GetYPos(j, type - 2, 1 - num);
             default:
                 return 0;
         }
