@@ -50,8 +50,8 @@ public class AnimatedRawImage : MonoBehaviour
         var animTex = SetTexture(go, textures[0]);
         animTex.textures = textures;
         animTex.gameObject.SetActive(true);
-        // With a single texture there is no animation, and the first frame stays shown.
         animTex.StopAllCoroutines();
+        // With a single texture there is no animation, and the first frame stays shown.
         if (textures.Length > 1)
             animTex.StartCoroutine(animTex.Animating());
     }
