@@ -400,9 +400,9 @@ public class InterfaceModel : MonoBehaviour
                     isCurrentMissionGoalReached = raceManager.position <= raceManager.levelData.target;
                     break;
                 case SerializableClasses.LevelData.Mission.Time:
-                    if ((float)raceManager.totalTime - raceManager.timeElapsed > 0)
+                    if (raceManager.totalTime - raceManager.timeElapsed > 0)
                     {
-                        str = FormatedTimeString((int)((float)raceManager.totalTime - raceManager.timeElapsed));
+                        str = FormatedTimeString((int)(raceManager.totalTime - raceManager.timeElapsed));
                     }
                     else
                     {
@@ -706,15 +706,15 @@ public class InterfaceModel : MonoBehaviour
 		
 		// First-place coins are pack·60 + level·pack·9. For pack 2, level 3 that is 120 + 54 =
 		// 174.
-		int firstPlaceCoins = (!first) ? 0 : ((int)ProgressBase<ProgressManager>.instance.levels.active_pack * 60 + (int)ProgressBase<ProgressManager>.instance.levels.active_level * (int)ProgressBase<ProgressManager>.instance.levels.active_pack * 9);
+		int firstPlaceCoins = (!first) ? 0 : (ProgressBase<ProgressManager>.instance.levels.active_pack * 60 + ProgressBase<ProgressManager>.instance.levels.active_level * ProgressBase<ProgressManager>.instance.levels.active_pack * 9);
 		int missionCoins = (int)raceManager.levelData.reward;
 		
 		// Kill coins are 9 per kill in pack 5 and 6·pack per kill elsewhere. Level 9 multiplies
 		// this by 20 and levels above 9 by 3. For example, 4 kills on pack 5 level 9 give 9·4·20 =
 		// 720, and 2 kills on pack 3 level 10 give 6·3·2·3 = 108.
-		int enemiesKilledCoins = ((int)ProgressBase<ProgressManager>.instance.levels.active_pack==5) ?
+		int enemiesKilledCoins = (ProgressBase<ProgressManager>.instance.levels.active_pack==5) ?
 			(9 * raceManager.enemiesKilled * ((ProgressBase<ProgressManager>.instance.levels.active_level == 9) ? 20 : 1) * (ProgressBase<ProgressManager>.instance.levels.active_level > 9 ? 3 : 1)) : 
-				(6 * (int)ProgressBase<ProgressManager>.instance.levels.active_pack * raceManager.enemiesKilled * ((ProgressBase<ProgressManager>.instance.levels.active_level == 9) ? 20 : 1)* (ProgressBase<ProgressManager>.instance.levels.active_level > 9 ? 3 : 1));
+				(6 * ProgressBase<ProgressManager>.instance.levels.active_pack * raceManager.enemiesKilled * ((ProgressBase<ProgressManager>.instance.levels.active_level == 9) ? 20 : 1)* (ProgressBase<ProgressManager>.instance.levels.active_level > 9 ? 3 : 1));
 		
 		switch (raceManager.levelData.mission)
 		{ 
@@ -766,8 +766,8 @@ public class InterfaceModel : MonoBehaviour
 			challenge.collectedCup += first ? 1 : 0;
 		}
 
-		bool oldFirst = ProgressBase<ProgressManager>.instance.levels.Pack((int)ProgressBase<ProgressManager>.instance.levels.active_pack).Level((int)ProgressBase<ProgressManager>.instance.levels.active_level).isFirstPlace; 
-		bool oldMissionWin = ProgressBase<ProgressManager>.instance.levels.Pack((int)ProgressBase<ProgressManager>.instance.levels.active_pack).Level((int)ProgressBase<ProgressManager>.instance.levels.active_level).isMissionWin;
+		bool oldFirst = ProgressBase<ProgressManager>.instance.levels.Pack(ProgressBase<ProgressManager>.instance.levels.active_pack).Level(ProgressBase<ProgressManager>.instance.levels.active_level).isFirstPlace; 
+		bool oldMissionWin = ProgressBase<ProgressManager>.instance.levels.Pack(ProgressBase<ProgressManager>.instance.levels.active_pack).Level(ProgressBase<ProgressManager>.instance.levels.active_level).isMissionWin;
 		
 		if (oldFirst)
 		{
@@ -791,8 +791,8 @@ public class InterfaceModel : MonoBehaviour
             {
                 raceManager.carController.GhostModule.SaveRecord(3);
                 ProgressBase<ProgressManager>.instance.levels.Pack().Level().isComplete = true;
-                ProgressBase<ProgressManager>.instance.levels.Pack((int)ProgressBase<ProgressManager>.instance.levels.active_pack).Level((int)ProgressBase<ProgressManager>.instance.levels.active_level).isFirstPlace = ((ProgressBase<ProgressManager>.instance.levels.Pack((int)ProgressBase<ProgressManager>.instance.levels.active_pack).Level((int)ProgressBase<ProgressManager>.instance.levels.active_level).isFirstPlace) ? true : first);
-                ProgressBase<ProgressManager>.instance.levels.Pack((int)ProgressBase<ProgressManager>.instance.levels.active_pack).Level((int)ProgressBase<ProgressManager>.instance.levels.active_level).isMissionWin = ((ProgressBase<ProgressManager>.instance.levels.Pack((int)ProgressBase<ProgressManager>.instance.levels.active_pack).Level((int)ProgressBase<ProgressManager>.instance.levels.active_level).isMissionWin) ? true : missionWin);
+                ProgressBase<ProgressManager>.instance.levels.Pack(ProgressBase<ProgressManager>.instance.levels.active_pack).Level(ProgressBase<ProgressManager>.instance.levels.active_level).isFirstPlace = ((ProgressBase<ProgressManager>.instance.levels.Pack(ProgressBase<ProgressManager>.instance.levels.active_pack).Level(ProgressBase<ProgressManager>.instance.levels.active_level).isFirstPlace) ? true : first);
+                ProgressBase<ProgressManager>.instance.levels.Pack(ProgressBase<ProgressManager>.instance.levels.active_pack).Level(ProgressBase<ProgressManager>.instance.levels.active_level).isMissionWin = ((ProgressBase<ProgressManager>.instance.levels.Pack(ProgressBase<ProgressManager>.instance.levels.active_pack).Level(ProgressBase<ProgressManager>.instance.levels.active_level).isMissionWin) ? true : missionWin);
 
 
                 ProgressBase<ProgressManager>.instance.OpenNextLevel();
@@ -1021,7 +1021,7 @@ public class InterfaceModel : MonoBehaviour
                 // Reset first, so a repeated callback cannot pay the bonus twice.
                 pVideoAd = VideoAdType.Default;
 
-                int videoScore = (int)(T_total);
+                int videoScore = T_total;
                 ProgressBase<ProgressManager>.instance.game.currency += videoScore;
                 ProgressBase<ProgressManager>.instance.game.statistics.coinsEarned += videoScore;
 

@@ -63,28 +63,28 @@ public class NEWCar2DSkinerModule : NEWCar2DSkinerModuleBase
 				break;
 			case 0:
 				// Each preset keeps the sprite's current alpha, converted from 0..1 to 0..255.
-				BodySprites.color = new Color32((byte)255, (byte)195, (byte)0, (byte)(BodySprites.color.a*255));
+				BodySprites.color = new Color32(255, 195, 0, (byte)(BodySprites.color.a*255));
 				break;
 			case 1:
-				BodySprites.color = new Color32((byte)255, (byte)120, (byte)35, (byte)(BodySprites.color.a*255));
+				BodySprites.color = new Color32(255, 120, 35, (byte)(BodySprites.color.a*255));
 				break;	
 			case 2:
-				BodySprites.color = new Color32((byte)110, (byte)190, (byte)0, (byte)(BodySprites.color.a*255));
+				BodySprites.color = new Color32(110, 190, 0, (byte)(BodySprites.color.a*255));
 				break;
 			case 3:
-				BodySprites.color = new Color32((byte)87, (byte)127, (byte)221, (byte)(BodySprites.color.a*255));
+				BodySprites.color = new Color32(87, 127, 221, (byte)(BodySprites.color.a*255));
 				break;
 			case 4:
-				BodySprites.color = new Color32((byte)251, (byte)87, (byte)162, (byte)(BodySprites.color.a*255));
+				BodySprites.color = new Color32(251, 87, 162, (byte)(BodySprites.color.a*255));
 				break;
 			case 5:
-				BodySprites.color = new Color32((byte)100, (byte)200, (byte)255, (byte)(BodySprites.color.a*255));
+				BodySprites.color = new Color32(100, 200, 255, (byte)(BodySprites.color.a*255));
 				break;
 			case 6:
-				BodySprites.color = new Color32((byte)255, (byte)214, (byte)139, (byte)(BodySprites.color.a*255));
+				BodySprites.color = new Color32(255, 214, 139, (byte)(BodySprites.color.a*255));
 				break;
 			case 7:
-				BodySprites.color = new Color32((byte)103, (byte)103, (byte)103, (byte)(BodySprites.color.a*255));
+				BodySprites.color = new Color32(103, 103, 103, (byte)(BodySprites.color.a*255));
 				break;
 
 			}
