@@ -97,8 +97,7 @@ public class CarSelectModel : MonoBehaviour
         {
             prices[i] = Config.Load<SerializableClasses.ShopData>("ShopPricesCar" + i);
         }
-        ProgressManager.CarUpgrades[] cars = ProgressBase<ProgressManager>.instance.cars;
-        CarUpgrades = cars;
+        CarUpgrades = ProgressBase<ProgressManager>.instance.cars;
         PriceData = prices;
     }
 

@@ -162,10 +162,9 @@ public class GalleryCanvasView : MonoBehaviour, ILevelsView
 
     public void AutoScroll(int p, int l)
     {
-        float scrollPos = 0f;
         // Clamping keeps the pack index inside the array, but level is not clamped.
         p = Mathf.Clamp(p, 0, 5);
-        scrollPos = GetLevelIconPosition(p, l);
+        float scrollPos = GetLevelIconPosition(p, l);
 
         if (scrollRect != null)
         {
@@ -175,7 +174,6 @@ public class GalleryCanvasView : MonoBehaviour, ILevelsView
 
     float GetLevelIconPosition(int pack, int level)
     {
-        float scrollPos = 0f;
         float minX, maxX;
 
         minX = cells[1, 5].GetComponent<RectTransform>().localPosition.x;
@@ -186,9 +184,7 @@ public class GalleryCanvasView : MonoBehaviour, ILevelsView
         // Maps the x position to 0 to 1 between the level 5 cells of packs 1 and 5. For example,
         // with minX -800 and maxX 800, an icon at 0 gives (0 + 800) / 1600 = 0.5. Adding Abs(minX)
         // only equals subtracting minX when minX is not positive.
-        scrollPos = (currPositionIcon + Mathf.Abs(minX)) / Vector2.Distance(new Vector2(minX, 0f), new Vector2(maxX, 0f));
-
-        return scrollPos;
+        return (currPositionIcon + Mathf.Abs(minX)) / Vector2.Distance(new Vector2(minX, 0f), new Vector2(maxX, 0f));
     }
 
     IEnumerator AnimateActiveCells()

@@ -146,8 +146,7 @@ public class GameManager : GameManagerBase
 	public int RandomMusic()
 	{
 		// The upper bound is exclusive, so the result is 1 to 5.
-		int randomAudio = UnityEngine.Random.Range(1, 6);
-		return randomAudio;
+		return UnityEngine.Random.Range(1, 6);
 	}
 	/*
 	 * Levels

@@ -442,9 +442,7 @@ public class InterfaceModel : MonoBehaviour
 
 	public static string FormatedTimeString(int minutes, int seconds)
 	{
-		string timeStr = null;
-		timeStr = string.Format("{0:00}:{1:00}", minutes, seconds);
-		return timeStr;
+		return string.Format("{0:00}:{1:00}", minutes, seconds);
 	}
 
 	/// <summary>
@@ -452,8 +450,7 @@ public class InterfaceModel : MonoBehaviour
 	/// </summary>
 	public static string FormatedTimeString(int seconds)
 	{
-		string timeStr = string.Format("{0:00}:{1:00}", GetMinutes(seconds), GetSeconds(seconds));
-		return timeStr;
+		return string.Format("{0:00}:{1:00}", GetMinutes(seconds), GetSeconds(seconds));
 	}
 
 	/// <summary>

@@ -55,7 +55,6 @@ public static class LevelBooster {
 	static string[] LosedLevels() {
 		string records = PlayerPrefs.GetString(KEY, string.Empty);
 		// Empty entries are dropped, so a missing or empty key yields an empty array.
-		string[] reg =  records.Split(new string[]{"|"}, StringSplitOptions.RemoveEmptyEntries);
-		return reg;
+		return records.Split(new string[]{"|"}, StringSplitOptions.RemoveEmptyEntries);
 	}
 }

@@ -135,8 +135,7 @@ public class NEWCar2DSkinerModule : NEWCar2DSkinerModuleBase
 		{
 // Moving the part to the "DeadCar" layer and giving it a collider lets the wreck collide according
 // to that layer's rules.
-int layerDeadcar = LayerMask.NameToLayer("DeadCar");
-destrobj.layer = layerDeadcar;
+destrobj.layer = LayerMask.NameToLayer("DeadCar");
 
 if(destrobj.GetComponent<Collider2D>() == null)
 	destrobj.AddComponent<BoxCollider2D>();
