@@ -92,8 +92,8 @@ public class CarSelectModel : MonoBehaviour
     /// </summary>
     private void AutoInit()
     {
-        SerializableClasses.ShopData[] prices = new SerializableClasses.ShopData[5];
-        for (int i = 0; i < 5; i++)
+        SerializableClasses.ShopData[] prices = new SerializableClasses.ShopData[ProgressManager.CarsCount];
+        for (int i = 0; i < ProgressManager.CarsCount; i++)
         {
             prices[i] = Config.Load<SerializableClasses.ShopData>("ShopPricesCar" + i);
         }
@@ -194,7 +194,7 @@ public class CarSelectModel : MonoBehaviour
         get
         {
             _totalStars = 0;
-            for (int pack = 1; pack <= 5; pack++)
+            for (int pack = 1; pack <= ProgressManager.PacksCount; pack++)
             {
                 for (int level = 1; level < ProgressBase<ProgressManager>.instance.levels.Pack(pack)._level.Length; level++)
                 {
@@ -218,7 +218,7 @@ public class CarSelectModel : MonoBehaviour
         get
         {
             _totalCups = 0;
-            for (int pack = 1; pack <= 5; pack++)
+            for (int pack = 1; pack <= ProgressManager.PacksCount; pack++)
             {
                 for (int level = 1; level < ProgressBase<ProgressManager>.instance.levels.Pack(pack)._level.Length; level++)
                 {
@@ -321,7 +321,7 @@ public class CarSelectModel : MonoBehaviour
             if (TotalCoins - PriceData[car].CarPrice >= 0)
             {
                 Audio.PlayAsync("shop_purchase");
-                ProgressBase<ProgressManager>.instance.game.boughtCars[1] = true;
+                ProgressBase<ProgressManager>.instance.game.boughtCars[car] = true;
                 ProgressBase<ProgressManager>.instance.game.currency -= PriceData[car].CarPrice;
                 ProgressBase<ProgressManager>.instance.Save(ProgressManager.SaveType.Game);
                 TempRefresh();

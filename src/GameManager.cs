@@ -168,8 +168,7 @@ public class GameManager : GameManagerBase
 		preloaderSceneName = "Preloader";
 
 		gameObject.AddComponent<EscQuitGame>();
-		// -1 is SleepTimeout.NeverSleep.
-		Screen.sleepTimeout = -1;
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
 		FBManager.OnLogged += OnFBLogginIn;
 

@@ -905,7 +905,7 @@ public class InterfaceModel : MonoBehaviour
 	private void CheckDeathmatches ()
 	{
 		int wins = 0;
-		for (int world = 1; world <= 5; ++world)
+		for (int world = 1; world <= ProgressManager.PacksCount; ++world)
 		{
 			for (int level = 10; level <= 12; ++level)
 			{

@@ -55,6 +55,6 @@ public static class LevelBooster {
 	static string[] LosedLevels() {
 		string records = PlayerPrefs.GetString(KEY, string.Empty);
 		// Empty entries are dropped, so a missing or empty key yields an empty array.
-		return records.Split(new string[]{"|"}, StringSplitOptions.RemoveEmptyEntries);
+		return records.Split(new string[]{separatop}, StringSplitOptions.RemoveEmptyEntries);
 	}
 }
