@@ -144,11 +144,11 @@ if(destrobj.GetComponent<Collider2D>() == null)
 			
 			//Get back to grey state any texture
 			
-			GameObject Controller = new GameObject();
-			Controller.name = "DestroyedComponent";
-			Controller.transform.position =destrobj.gameObject.transform.position;
-			destrobj.gameObject.transform.parent = Controller.transform;
-			Rigidbody2D rb = Controller.AddComponent<Rigidbody2D>();
+			GameObject DestroyedComp = new GameObject();
+			DestroyedComp.name = "DestroyedComponent";
+			DestroyedComp.transform.position =destrobj.gameObject.transform.position;
+			destrobj.gameObject.transform.parent = DestroyedComp.transform;
+			Rigidbody2D rb = DestroyedComp.AddComponent<Rigidbody2D>();
 			
 			// A very large mass keeps the wreck from being pushed aside by cars that hit it.
 			rb.mass=10000;

@@ -70,12 +70,12 @@ public class NEWCar2DSkinerModuleBase : MonoBehaviour
 				destrobj.GetComponent<BoxCollider2D>().enabled=false;
 			// The new parent carries the broken part at its current position, and the added
 			// Rigidbody2D lets it fall free.
-			GameObject Controller = new GameObject();
-			Controller.name = "DestroyedComponent";
-			Controller.transform.position =destrobj.gameObject.transform.position;
+			GameObject DestroyedComp = new GameObject();
+			DestroyedComp.name = "DestroyedComponent";
+			DestroyedComp.transform.position =destrobj.gameObject.transform.position;
 
 			destrobj.gameObject.AddComponent<Rigidbody2D>();
-			destrobj.gameObject.transform.parent = Controller.transform;
+			destrobj.gameObject.transform.parent = DestroyedComp.transform;
 
 		}
 		/// <summary>

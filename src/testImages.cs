@@ -12,7 +12,7 @@ public class testImages : MonoBehaviour {
     public enum AnimType { BottomLeft, BottomRight, TopLeft, TopRight };
     public RawImage image;
     public Texture2D[] textures;
-    Texture2D text;
+    Texture2D texture;
     /// <summary>
     /// Starts at -1 so the first increment selects textures[0].
     /// </summary>
@@ -21,7 +21,7 @@ public class testImages : MonoBehaviour {
     IEnumerator Start() {
         image.texture = new Texture2D(64, 64, TextureFormat.RGB24, false);
         // textures needs at least one entry, and this buffer takes the size of textures[0].
-        text = new Texture2D(textures[0].width, textures[0].height, TextureFormat.RGB24, false);
+        texture = new Texture2D(textures[0].width, textures[0].height, TextureFormat.RGB24, false);
         yield return StartCoroutine(Diagonalic());
     }
     IEnumerator TopDown()
@@ -31,16 +31,16 @@ public class testImages : MonoBehaviour {
         {
             currentImage = 0;
         }
-        text = image.texture as Texture2D;
-        for (int j = text.height; j >= 0; j--)
+        texture = image.texture as Texture2D;
+        for (int j = texture.height; j >= 0; j--)
         {
-            for (int i = 0; i < text.width; i++)
+            for (int i = 0; i < texture.width; i++)
             {
-                text.SetPixel(i, j, textures[currentImage].GetPixel(i, j));
+                texture.SetPixel(i, j, textures[currentImage].GetPixel(i, j));
             }
             // Apply uploads the pixels set so far, so each step appears on screen.
-            text.Apply();
-            image.texture = text;
+            texture.Apply();
+            image.texture = texture;
             // One row per physics step, so 64 rows at a 0.02 s timestep take 1.28 s.
             yield return new WaitForFixedUpdate();
         }
@@ -53,15 +53,15 @@ public class testImages : MonoBehaviour {
         {
             currentImage = 0;
         }
-        text = image.texture as Texture2D;
-        for (int j = 0; j < text.width; j++)
+        texture = image.texture as Texture2D;
+        for (int j = 0; j < texture.width; j++)
         {
-            for (int i = 0; i < text.width; i++)
+            for (int i = 0; i < texture.width; i++)
             {
-                text.SetPixel(i, j, textures[currentImage].GetPixel(i, j));
+                texture.SetPixel(i, j, textures[currentImage].GetPixel(i, j));
             }
-            text.Apply();
-            image.texture = text;
+            texture.Apply();
+            image.texture = texture;
             yield return new WaitForFixedUpdate();
         }
         yield break;
@@ -73,16 +73,16 @@ public class testImages : MonoBehaviour {
         {
             currentImage = 0;
         }
-        text = image.texture as Texture2D;
-        for (int j = 0; j < text.width; j++)
+        texture = image.texture as Texture2D;
+        for (int j = 0; j < texture.width; j++)
         {
             for (int i = 0; i <= j; i++)
             {
-                text.SetPixel(j, i, textures[currentImage].GetPixel(j, i));
-                text.SetPixel(i, j, textures[currentImage].GetPixel(i, j));
+                texture.SetPixel(j, i, textures[currentImage].GetPixel(j, i));
+                texture.SetPixel(i, j, textures[currentImage].GetPixel(i, j));
             }
-            text.Apply();
-            image.texture = text;
+            texture.Apply();
+            image.texture = texture;
             yield return new WaitForFixedUpdate();
         }
         yield break;
@@ -94,25 +94,25 @@ public class testImages : MonoBehaviour {
         {
             currentImage = 0;
         }
-        text = image.texture as Texture2D;
-        for (int i = 0; i < text.width; i++)
+        texture = image.texture as Texture2D;
+        for (int i = 0; i < texture.width; i++)
         {
             for(int j = i; j >= 0; j--)
             {
-                text.SetPixel(i - j, j, textures[currentImage].GetPixel(i - j, j));
+                texture.SetPixel(i - j, j, textures[currentImage].GetPixel(i - j, j));
             }
-            text.Apply();
-            image.texture = text;
+            texture.Apply();
+            image.texture = texture;
             yield return new WaitForFixedUpdate();
         }
-        for (int i = text.width - 1; i >= 0; i--)
+        for (int i = texture.width - 1; i >= 0; i--)
         {
             for (int j = i; j >= 0; j--)
             {
-                text.SetPixel(i - j, j, textures[currentImage].GetPixel(i - j, j));
+                texture.SetPixel(i - j, j, textures[currentImage].GetPixel(i - j, j));
             }
-            text.Apply();
-            image.texture = text;
+            texture.Apply();
+            image.texture = texture;
             yield return new WaitForFixedUpdate();
         }
         yield break;
@@ -130,30 +130,30 @@ public class testImages : MonoBehaviour {
         Debug.Log(type.ToString());
         // First pass writes pixels where x + y = i, moving from the start corner to the diagonal.
         // For example, i = 2 writes (2,0), (1,1) and (0,2) before mapping.
-        for (int i = 0; i < text.width; i++)
+        for (int i = 0; i < texture.width; i++)
         {
-            for (int x = i, y = 0; x >= 0 && y <= text.height; x--, y++)
+            for (int x = i, y = 0; x >= 0 && y <= texture.height; x--, y++)
             {
-                text.SetPixel(GetXPos(x, type, 0),
+                texture.SetPixel(GetXPos(x, type, 0),
                                                 GetYPos(y, type, 0),
                                                 textures[currentImage].GetPixel(GetXPos(x, type,0), GetYPos(y,type,0)));
             }
-            text.Apply();
-            image.texture = text;
+            texture.Apply();
+            image.texture = texture;
             yield return new WaitForFixedUpdate();
         }
         // Second pass uses mirrored coordinates and runs from the middle diagonal on to the
         // opposite corner.
-        for (int i = text.width; i >= 0; i--)
+        for (int i = texture.width; i >= 0; i--)
         {
-            for (int x = i, y = 0; x >= 0 && y <= text.height; x--, y++)
+            for (int x = i, y = 0; x >= 0 && y <= texture.height; x--, y++)
             {
-                text.SetPixel(GetXPos(x, type, 1),
+                texture.SetPixel(GetXPos(x, type, 1),
                                                 GetYPos(y, type, 1),
                                                 textures[currentImage].GetPixel(GetXPos(x, type, 1), GetYPos(y, type, 1)));
             }
-            text.Apply();
-            image.texture = text;
+            texture.Apply();
+            image.texture = texture;
             yield return new WaitForFixedUpdate();
         }
         yield break;
@@ -164,9 +164,9 @@ public class testImages : MonoBehaviour {
         switch (type)
         {
             case AnimType.BottomLeft:
-                return (num == 0)?(i):(text.width - i);
+                return (num == 0)?(i):(texture.width - i);
             case AnimType.BottomRight:
-                return (num == 0)?(text.width-i):(i);
+                return (num == 0)?(texture.width-i):(i);
             case AnimType.TopLeft:
             case AnimType.TopRight:
                 // type - 2 turns each Top value into its Bottom counterpart, with y mirrored,
@@ -181,9 +181,9 @@ public class testImages : MonoBehaviour {
         switch (type)
         {
             case AnimType.BottomLeft:
-                return (num == 0) ? (j) : (text.height - j);
+                return (num == 0) ? (j) : (texture.height - j);
             case AnimType.BottomRight:
-                return (num == 0) ? (j) : (text.height - j);
+                return (num == 0) ? (j) : (texture.height - j);
             case AnimType.TopLeft:
             case AnimType.TopRight:
                 return GetYPos(j, type - 2, 1 - num);
