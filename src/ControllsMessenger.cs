@@ -162,7 +162,7 @@ public class ControllsMessenger : MonoBehaviour {
 				{
 					buttonsRocket[i].DisableBtn();
                     // Only one rocket button is disabled per frame, and the same holds for
-                    // enabling at 158.
+                    // enabling below.
                     break;
 				}
 			}

@@ -30,8 +30,8 @@ public class FBAvatarsManager : MonoBehaviour
 
     /// <summary>
     /// Maps a submitted score (100 * pack + level) back to a map slot number, with each pack after
-    /// the first adding 9 slots. Example: 203 gives page 0 and slot 3 + 0 = 3? No: 203 loops twice,
-    /// page 1, score 3, result 12; 105 gives page 0, result 5.
+    /// the first adding 9 slots. Example: 203 loops twice, page 1, score 3, result 12; 105 gives
+    /// page 0, result 5.
     /// </summary>
     private int ConvertToLocalLevel(int score)
     {
