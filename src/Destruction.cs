@@ -28,7 +28,7 @@ public class Destruction : MonoBehaviour{
 				
 				 
 					 
-					Vector3 open = GetComponent<Camera> ().ScreenToWorldPoint ((Vector3)Input.touches[0].position);
+					Vector3 open = GetComponent<Camera> ().ScreenToWorldPoint (Input.touches[0].position);
 					EasyHill2DManager.Instance().DestructSegmentCircle(open.x, open.y, 5f, 0.2f);
 					ParticleSystem p=(ParticleSystem)Instantiate(par,open,Quaternion.identity);
 					// Activate the copy so the effect plays even if par is stored inactive.
